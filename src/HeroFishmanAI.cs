@@ -37,7 +37,7 @@ public class HeroFishmanAI: HeroAI {
 				if(heroPro.airAttack != 0
 					&& gr.monstersAI[mIndex].mp.monType == 
 					MonsterProperty.MonType.air
-					&& MonsterProperty.MonType.ground ==
+					&& MonsterProperty.MonType.land ==
 					gr.monstersAI[tarMonIndex].mp.monType) {
 					tarMon = mon;
 					tarMonIndex = mIndex;

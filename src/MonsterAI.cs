@@ -95,7 +95,7 @@ public class MonsterAI : MonoBehaviour {
 		// is negative.
 		if(id>=11 && id<=13 || id==16){
 			switch(GameControl.gameMode){
-				case GameControl.GameMode.normal:
+				case GameControl.GameMode.easy:
 				// Nothing here stops mp.totalHp from dropping to zero or below on low map indexes.
 				// The ratio checks in the damage handlers divide by it.
 				mp.totalHp+=(GameControl.mapIndex-8)*1000;
@@ -918,7 +918,7 @@ public class MonsterAI : MonoBehaviour {
 	/// </summary>
 	void SetTotalHpByMap(){
 		switch(GameControl.gameMode){
-			case GameControl.GameMode.normal:
+			case GameControl.GameMode.easy:
 				switch(GameControl.mapIndex){
 					case 1:
 						mp.totalHp=Mathf.CeilToInt(mp.totalHp*(0.5f+0.15f*gr.gameCtr.nowLevel));

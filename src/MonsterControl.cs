@@ -736,6 +736,7 @@ public class MonsterControl : MonoBehaviour {
             _monsterLines.Add(new int[]{1,2});
             _monsterLines.Add(new int[]{1,2});
             _monsterLines.Add(new int[]{1,2});
+            _monsterLines.Add(new int[]{1,2});
             #endregion
         }
 
