@@ -190,6 +190,7 @@ public class UIStory : MonoBehaviour
             isPayEP = true;
             payEpIndex = epID;
             MainMenu.isRun = false;
+            DXCmBillingAndroid.Instance.DoBillingFast(gameObject.name, "PayResult", payEpIndex);
         }
     }
 

@@ -1,0 +1,80 @@
+using UnityEngine;
+
+/// <summary>
+/// Makes the props the player drags out (grenade, mine, the sell tool) and saves the placed mines
+/// with the battle under "_Mines".
+/// </summary>
+public class SkillControl : MonoBehaviour {
+	// Read lazily like MineRef's: LoadMineBuild runs inside GameInit.Awake, maybe before this Awake.
+	public GameRef gr {
+		get {
+			if (GameRef.gr == null) {
+				GameRef.gr = GameObject.Find("GameRef").GetComponent<GameRef>();
+			}
+			return GameRef.gr;
+		} set {
+			GameRef.gr = value;
+		}
+	}
+	// Props are made out of sight and moved under the finger by TouchBuild.
+	private Vector3 originalPos = new Vector3(-10, 6, 0);
+	
+	public WeaponAI SpawnWeapon(int id) {
+		GameObject go = (GameObject)Instantiate(gr.weaponPrfb[id], originalPos, Quaternion.identity);
+		WeaponAI wa = go.GetComponent<WeaponAI>();
+		wa.wp.Init(id);
+		AddSprite(wa.ps);
+		wa.ps.Hide(false);
+		wa.ps.SetColor(Color.white);
+		wa.ps.PlayAnim(0);
+		if(wa.mineC)
+			wa.mineC.enabled = false;
+		return wa;
+	}
+	
+	public RemoveAI SpawnRemove() {
+		GameObject go = (GameObject)Instantiate(gr.removePrfb, originalPos, Quaternion.identity);
+		RemoveAI ra = go.GetComponent<RemoveAI>();
+		AddSprite(ra.ps);
+		ra.ps.Hide(false);
+		return ra;
+	}
+	
+	void AddSprite(PackedSprite ps) {
+		ps.managed = true;
+		ps.manager = gr.weaponSpriteManager;
+		ps.renderCamera = Camera.main;
+		gr.weaponSpriteManager.AddSprite(ps);
+	}
+	
+	string MinesKey() {
+		return DataDictionary.gameKey + "_" + GameControl.GetStringKeyByMode() + "_Mines";
+	}
+	
+	/// <summary>
+	/// A spot holds a mine while its collider is off. Saved as the spots' posIDs, e.g. "3|7|".
+	/// </summary>
+	public void SaveMineBuild() {
+		string data = string.Empty;
+		foreach(MineRef mine in gr.currentBuildMap.GetComponentsInChildren<MineRef>()) {
+			if(!mine.collider.enabled) {
+				data += mine.posID + "|";
+			}
+		}
+		PlayerPrefs.SetString(MinesKey(), data);
+	}
+	
+	public void LoadMineBuild() {
+		if(!PlayerPrefs.HasKey(MinesKey())) return;
+		string[] ids = PlayerPrefs.GetString(MinesKey()).Split('|');
+		foreach(MineRef mine in gr.currentBuildMap.GetComponentsInChildren<MineRef>()) {
+			// Length-1 skips the empty string after the trailing "|".
+			for(int i = 0; i < ids.Length - 1; i++) {
+				if(int.Parse(ids[i]) == mine.posID) {
+					mine.ResumeMineBuild();
+					break;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,290 @@
+// Stand-in for the Unity engine (headless, no drawing): colliders, Raycast, OverlapSphere and trigger messages.
+// Boxes are axis-aligned (the transform's rotation is ignored); a MeshCollider is a unit box.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        Vector3 o, d;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            o = origin;
+            d = direction.normalized;
+        }
+
+        public Vector3 origin { get { return o; } set { o = value; } }
+        public Vector3 direction { get { return d; } set { d = value.normalized; } }
+        public Vector3 GetPoint(float distance) { return o + d * distance; }
+        public override string ToString() { return "Origin: " + o + ", Dir: " + d; }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center;
+        public Vector3 extents;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            this.center = center;
+            extents = size * 0.5f;
+        }
+
+        public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
+        public Vector3 min { get { return center - extents; } }
+        public Vector3 max { get { return center + extents; } }
+
+        public bool Contains(Vector3 p)
+        {
+            return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
+        }
+
+        public bool Intersects(Bounds b)
+        {
+            return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
+        }
+    }
+
+    public class Collider : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        [SerializeField] bool m_IsTrigger;
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+
+        // world shape: a box (center, half size) or a sphere (center, radius)
+        internal virtual bool IsSphere { get { return false; } }
+        internal virtual Vector3 WorldCenter { get { return transform.position; } }
+        internal virtual Vector3 HalfSize { get { return Abs(transform.lossyScale) * 0.5f; } }
+        internal virtual float Radius { get { return 0f; } }
+
+        internal static Vector3 Abs(Vector3 v) { return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z)); }
+
+        public Bounds bounds
+        {
+            get
+            {
+                Vector3 half = IsSphere ? Vector3.one * Radius : HalfSize;
+                return new Bounds(WorldCenter, half * 2f);
+            }
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        [SerializeField] Vector3 m_Center;
+        [SerializeField] Vector3 m_Size = Vector3.one;
+
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+
+        internal override Vector3 WorldCenter { get { return transform.position + Vector3.Scale(m_Center, transform.lossyScale); } }
+        internal override Vector3 HalfSize { get { return Abs(Vector3.Scale(m_Size, transform.lossyScale)) * 0.5f; } }
+    }
+
+    public class SphereCollider : Collider
+    {
+        [SerializeField] Vector3 m_Center;
+        [SerializeField] float m_Radius = 0.5f;
+
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public float radius { get { return m_Radius; } set { m_Radius = value; } }
+
+        internal override bool IsSphere { get { return true; } }
+        internal override Vector3 WorldCenter { get { return transform.position + Vector3.Scale(m_Center, transform.lossyScale); } }
+
+        internal override float Radius
+        {
+            get
+            {
+                Vector3 s = Abs(transform.lossyScale);
+                return m_Radius * Mathf.Max(s.x, Mathf.Max(s.y, s.z));
+            }
+        }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+    }
+
+    // A collider's world shape: an axis-aligned box (center, half size) or a sphere (center, radius).
+    internal struct Shape
+    {
+        public bool sphere;
+        public Vector3 center, half;
+        public float radius;
+
+        public static Shape Of(Collider c)
+        {
+            Shape s = new Shape { sphere = c.IsSphere, center = c.WorldCenter };
+            if (s.sphere) s.radius = c.Radius;
+            else s.half = c.HalfSize;
+            return s;
+        }
+
+        public bool TouchesSphere(Vector3 p, float r)
+        {
+            if (sphere) return (p - center).sqrMagnitude <= (r + radius) * (r + radius);
+            Vector3 min = center - half, max = center + half;
+            Vector3 q = new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
+            return (p - q).sqrMagnitude <= r * r;
+        }
+
+        public bool Overlaps(Shape o)
+        {
+            if (sphere) return o.TouchesSphere(center, radius);
+            if (o.sphere) return TouchesSphere(o.center, o.radius);
+            Vector3 d = center - o.center, h = half + o.half;
+            return Mathf.Abs(d.x) <= h.x && Mathf.Abs(d.y) <= h.y && Mathf.Abs(d.z) <= h.z;
+        }
+
+        // distance along the ray to where it enters the shape; a ray starting inside does not hit
+        public bool Intersect(Ray ray, out float t, out Vector3 normal)
+        {
+            t = 0f;
+            normal = Vector3.zero;
+            Vector3 o = ray.origin, d = ray.direction;
+            if (sphere)
+            {
+                Vector3 oc = o - center;
+                float b = Vector3.Dot(oc, d), cc = oc.sqrMagnitude - radius * radius;
+                if (cc <= 0f) return false;
+                float disc = b * b - cc;
+                if (b > 0f || disc < 0f) return false;
+                t = -b - Mathf.Sqrt(disc);
+                normal = (ray.GetPoint(t) - center).normalized;
+                return true;
+            }
+            Vector3 min = center - half, max = center + half;
+            float tNear = float.NegativeInfinity, tFar = float.PositiveInfinity;
+            int axis = 0;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Mathf.Abs(d[i]) < 1e-8f)
+                {
+                    if (o[i] < min[i] || o[i] > max[i]) return false;
+                    continue;
+                }
+                float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
+                if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
+                if (t1 > tNear) { tNear = t1; axis = i; }
+                if (t2 < tFar) tFar = t2;
+                if (tNear > tFar) return false;
+            }
+            if (tNear < 0f) return false;
+            t = tNear;
+            normal[axis] = d[axis] > 0f ? -1f : 1f;
+            return true;
+        }
+    }
+
+    public static class Physics
+    {
+        public const int IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public const int AllLayers = ~0;
+
+        // enabled colliders on active scene objects
+        static List<Collider> Live()
+        {
+            List<Collider> list = new List<Collider>();
+            foreach (GameObject g in Engine.scene)
+            {
+                if (!g.activeInHierarchy) continue;
+                foreach (Component c in g.components)
+                {
+                    Collider col = c as Collider;
+                    if ((object)col != null && col.enabled) list.Add(col);
+                }
+            }
+            return list;
+        }
+
+        static bool InMask(Collider c, int layerMask) { return (layerMask & (1 << c.gameObject.layer)) != 0; }
+
+        public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        {
+            RaycastHit hit;
+            return Raycast(ray, out hit, distance, layerMask);
+        }
+
+        // The nearest hit (triggers included).
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        {
+            hitInfo = new RaycastHit();
+            bool found = false;
+            float best = distance;
+            foreach (Collider c in Live())
+            {
+                if (!InMask(c, layerMask)) continue;
+                float t;
+                Vector3 normal;
+                if (!Shape.Of(c).Intersect(ray, out t, out normal) || t > best) continue;
+                best = t;
+                found = true;
+                hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = normal, distance = t, collider = c };
+            }
+            return found;
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+        {
+            List<Collider> list = new List<Collider>();
+            foreach (Collider c in Live())
+                if (InMask(c, layerMask) && Shape.Of(c).TouchesSphere(position, radius)) list.Add(c);
+            return list.ToArray();
+        }
+
+        // ---- triggers: each frame, pairs with at least one trigger; Enter on start, Exit on end ----
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        internal static void ClearTriggers() { touching.Clear(); }
+
+        internal static void DetectTriggers()
+        {
+            List<Collider> live = Live();
+            Shape[] shapes = new Shape[live.Count];
+            for (int i = 0; i < live.Count; i++) shapes[i] = Shape.Of(live[i]);
+            HashSet<Collider> liveSet = new HashSet<Collider>(live);
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
+            for (int i = 0; i < live.Count; i++)
+            {
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    Collider a = live[i], b = live[j];
+                    if (!a.isTrigger && !b.isTrigger) continue;
+                    if ((object)a.go == (object)b.go || !shapes[i].Overlaps(shapes[j])) continue;
+                    (Collider, Collider) pair = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
+                    now.Add(pair);
+                    if (!touching.Contains(pair)) entered.Add(pair);
+                }
+            }
+            // As Unity 4: a pair whose collider was disabled, deactivated or destroyed just ends, with no Exit.
+            List<(Collider, Collider)> exited = new List<(Collider, Collider)>();
+            foreach ((Collider, Collider) pair in touching)
+                if (!now.Contains(pair) && liveSet.Contains(pair.Item1) && liveSet.Contains(pair.Item2)) exited.Add(pair);
+            touching = now;
+            foreach ((Collider a, Collider b) in entered) Notify(a, b, "OnTriggerEnter");
+            foreach ((Collider a, Collider b) in exited) Notify(a, b, "OnTriggerExit");
+        }
+
+        static void Notify(Collider a, Collider b, string message)
+        {
+            if (a != null && b != null) a.gameObject.SendMessage(message, b, SendMessageOptions.DontRequireReceiver);
+            if (a != null && b != null) b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}
