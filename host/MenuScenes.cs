@@ -133,6 +133,8 @@ public static partial class Scenes
         del.runMMCommand = true;
         Bcs rename = Button("Button-ReName[+UserName]", 567, 320, 120, 50, "ReName", user, 5);
         ui.clickButtons = new[] { load.mm, del.mm, rename.mm };
+        // the scene's chosen slot until one is pressed (UIMain.Awake sets it again, except on the way back)
+        ui.menuCtr.teams[0] = ui.selectButtons[0];
         Button("Button-NewUser[+UserName]", 427, 390, 160, 50, "", user, 5);
         Button("Button-CloseUser[-User]", 680, 80, 50, 50, "", user, 5);
 
@@ -156,6 +158,12 @@ public static partial class Scenes
     static void BuildVipMenu(UIMain ui)
     {
         GameObject vip = Menu("VIP");
+        // the atlas frames the VIP scripts swap in (a member's gift box would otherwise shrink to nothing)
+        Frame("vip-panel-gift", 600, 400);
+        Frame("vip-gift-ready", 120, 60);
+        Frame("vip-gift-roll", 100, 100);
+        for (int i = 0; i < 15; i++) Frame("vip-gift-" + i, 100, 100);
+        Frame("vip-gift-frame-open", 140, 140);
         GUIQuadObj panel = Names(Quad("VIPPanel", 427, 240, 600, 400, vip, 6), "vip-panel", "vip-panel-gift");
         GUIQuadObj vipTitle = Quad("VIPTitle", 587, 173, 200, 50, vip, 5);
         Bcs gift = Button("Button-GetGift", 408, 365, 120, 60, "GetGift", vip, 4);

@@ -25,7 +25,7 @@ public class BombCollision : MonoBehaviour {
 	void Update() {
 		if(!thisC.enabled) return;
 		foreach(MonsterAI mai in hero.gr.monstersAI) {
-			if(mai == null || mai.mp.hp <= 0 || mai.gameObject.layer == 0) continue;
+			if(mai == null || mai.mp.hp <= 0) continue;
 			Collider c = mai.collider;
 			if(monsters.Contains(c) || !Inside(mai.thisTransform.position)) continue;
 			monsters.Add(c);
