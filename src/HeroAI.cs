@@ -95,7 +95,7 @@ public class HeroAI : MonoBehaviour {
 		monsters.RemoveAll(c => !IsAlive(c));
 		if(tarMonster && !IsAlive(tarMonster))
 			tarMonster = null;
-		monsters.Sort((b, a) => b.GetComponent<MonsterAI>().af.moveMagnitude.CompareTo(a.GetComponent<MonsterAI>().af.moveMagnitude));
+		monsters.Sort((a, b) => b.GetComponent<MonsterAI>().af.moveMagnitude.CompareTo(a.GetComponent<MonsterAI>().af.moveMagnitude));
 	}
 	
 	public virtual void UpdateState() {
