@@ -136,7 +136,9 @@ public static partial class Scenes
         gr.heroCtr.gr = gr;
         gr.heroCtr.heros = new List<HeroAI>();
         gr.skillCtr = Add<SkillControl>(Obj("SkillControl"));
+        gr.skillCtr.gr = gr;
         gr.effectCtr = Add<EffectControl>(Obj("EffectControl"));
+        gr.effectCtr.gr = gr;
         gr.warTDNode = Add<WarTDNode>(Obj("WarTDNode"));
         gr.warTDNode.mapMat = Mat("Map");
         GameObject bomb = Obj("BombingManager");

@@ -9,16 +9,7 @@ using System.Collections.Generic;
 public class EffectControl : MonoBehaviour {
 	public const float cEffectDura = 0.8f;
 	
-	public GameRef gr {
-		get {
-			if (GameRef.gr == null) {
-				GameRef.gr = GameObject.Find("GameRef").GetComponent<GameRef>();
-			}
-			return GameRef.gr;
-		} set {
-			GameRef.gr = value;
-		}
-	}
+	public GameRef gr;
 	/// <summary>
 	/// One PackedSprite object holding every effect animation: 0 hit, 3 death blast, 4 slow, 5 trap.
 	/// </summary>

@@ -5,17 +5,7 @@ using UnityEngine;
 /// with the battle under "_Mines".
 /// </summary>
 public class SkillControl : MonoBehaviour {
-	// Read lazily like MineRef's: LoadMineBuild runs inside GameInit.Awake, maybe before this Awake.
-	public GameRef gr {
-		get {
-			if (GameRef.gr == null) {
-				GameRef.gr = GameObject.Find("GameRef").GetComponent<GameRef>();
-			}
-			return GameRef.gr;
-		} set {
-			GameRef.gr = value;
-		}
-	}
+	public GameRef gr;
 	// Props are made out of sight and moved under the finger by TouchBuild.
 	private Vector3 originalPos = new Vector3(-10, 6, 0);
 	
