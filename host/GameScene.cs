@@ -68,8 +68,8 @@ public static partial class Scenes
     static int frameCount;
 
     /// <summary>
-    /// An atlas frame of the battle HUD (what the scene's UIList atlases supply by name): a distinct uv and the
-    /// frame's size, so ModifyUVWH / UpdateMenusByXml keep the widget its size.
+    /// An atlas frame the scripts look up by name (what the scene's UIList atlases supply): a distinct uv and the
+    /// frame's size, so ModifyUVWH / UpdateMenusByXml keep the widget its size. Menu scenes use it too.
     /// </summary>
     static void Frame(string name, int w, int h)
     {
@@ -115,9 +115,6 @@ public static partial class Scenes
         int map = GameControl.mapIndex;
         ScenesInit init = Common(false);
         Camera cam = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
-        // looking straight down. GameControl pans with Translate(0,0,delta*100000) along the view (-y): only the
-        // rotation's float residue reaches z, which its clamp turns into the +-1 pan of a swipe over open ground.
-        cam.transform.rotation = Quaternion.Euler(90, 0, 0);
         // the GUI cameras CameraEffect shakes
         for (int i = 1; i <= 3; i++) Add<Camera>(Obj("GUICameraL" + i));
         UILoading loading = Loading(init);
@@ -142,17 +139,16 @@ public static partial class Scenes
         gr.warTDNode = Add<WarTDNode>(Obj("WarTDNode"));
         gr.warTDNode.mapMat = Mat("Map");
         GameObject bomb = Obj("BombingManager");
-        Add<WeaponProperty>(bomb);
+        WeaponProperty bombWp = Add<WeaponProperty>(bomb);
         gr.bm = Add<BombingManager>(bomb);
         gr.bm.gr = gr;
-        gr.bm.wp = bomb.GetComponent<WeaponProperty>();
+        gr.bm.wp = bombWp;
         gr.ce = Add<CameraEffect>(Obj("CameraEffect"));
 
         // music: the battle tune (EasySound: Bcs sends it EndMusic) and the result tunes
         GameObject bgm = Obj("GameMusic");
         gr.bgMusic = Audio(bgm);
-        Add<EasySound>(bgm);
-        loading.destroyMusic = bgm.GetComponent<EasySound>();
+        loading.destroyMusic = Add<EasySound>(bgm);
         gr.overMusic = Audio(Obj("OverMusic"));
         gr.overClips = new[] {
             Resources.Load("Sound/Win", typeof(AudioClip)) as AudioClip,
@@ -375,14 +371,21 @@ public static partial class Scenes
         return root;
     }
 
-    static GameObject HeroSpot(GameRef gr, GameObject parent, Vector3 pos, int id)
+    /// <summary>A spot's object at pos on layer, with a flat box the size of the depth scale there.</summary>
+    static GameObject Spot(string name, GameRef gr, GameObject parent, Vector3 pos, int layer)
     {
-        GameObject go = Obj("MapBuild(Clone)", parent);
+        GameObject go = Obj(name, parent);
         go.transform.position = pos;
-        go.layer = 29;
+        go.layer = layer;
         float s = gr.warTDNode.GetScaleByHeroZ(pos.z);
         BoxCollider box = Add<BoxCollider>(go);
         box.size = new Vector3(s, 0.1f, s);
+        return go;
+    }
+
+    static GameObject HeroSpot(GameRef gr, GameObject parent, Vector3 pos, int id)
+    {
+        GameObject go = Spot("MapBuild(Clone)", gr, parent, pos, 29);
         TouchBuild tb = Add<TouchBuild>(go);
         tb.btnType = TouchBuild.BtnType.BuildPos;
         tb.BtnStandForID = id;
@@ -395,12 +398,7 @@ public static partial class Scenes
 
     static GameObject MineSpot(GameRef gr, GameObject parent, Vector3 pos, int id)
     {
-        GameObject go = Obj("MineBuild(Clone)", parent);
-        go.transform.position = pos;
-        go.layer = 26;
-        float s = gr.warTDNode.GetScaleByHeroZ(pos.z);
-        BoxCollider box = Add<BoxCollider>(go);
-        box.size = new Vector3(s, 0.1f, s);
+        GameObject go = Spot("MineBuild(Clone)", gr, parent, pos, 26);
         MineRef mr = Add<MineRef>(go);
         mr.posID = id;
         mr.subPS = SpriteChild("Mark", go, true);
@@ -511,7 +509,7 @@ public static partial class Scenes
         return ui;
     }
 
-    /// <summary>The four help pages UIHelp shows on the first battle (child menus -Help1..-Help4).</summary>
+    /// <summary>UIHelp with the four help pages it shows on the first battle.</summary>
     static void BuildHelpPages(GameRef gr, UIGame ui)
     {
         GameObject go = Obj("UIHelp");
@@ -521,11 +519,7 @@ public static partial class Scenes
         uh.helpMaterial = Mat("Help");
         uh.helpMesh = Add<MeshRenderer>(Obj("HelpMesh"));
         uh.helpMesh.enabled = false;
-        GUIQuadMgr keep = mgr;
-        mgr = uh.helpMgr;
-        for (int i = 1; i <= 4; i++)
-            Quad("HelpPage" + i, 427, 240, 854, 480, Menu("-Help" + i), 5);
-        mgr = keep;
+        HelpPages(uh);
         ui.inactiveWhenGameover[1] = go;
     }
 
@@ -606,9 +600,9 @@ public static partial class Scenes
 
         GameObject spot = Obj("MapBuild");
         Add<BoxCollider>(spot);
-        Add<TouchBuild>(spot);
+        TouchBuild tb = Add<TouchBuild>(spot);
         BuildRef br = Add<BuildRef>(spot);
-        br.thisTB = spot.GetComponent<TouchBuild>();
+        br.thisTB = tb;
         br.buildPS = SpriteChild("Mark", spot);
         Engine.MakePrefab(spot);
         t.mapBuild = spot;

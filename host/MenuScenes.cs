@@ -267,6 +267,20 @@ public static partial class Scenes
 
     // ---- MainMenu_Ready --------------------------------------------------------------------------------
 
+    /// <summary>
+    /// A column that scrolls up and down (EasyTouchMove's default moveTar): a touch strip (EasyTouchMove) and the
+    /// object it moves, list, which holds the column's widgets.
+    /// </summary>
+    static EasyTouchMove ScrollList(string area, float x, float y, int w, int h, string name, out GameObject list)
+    {
+        GUIQuadObj strip = Quad(area, x, y, w, h, null, 50);
+        Touchable(strip);
+        EasyTouchMove etm = Add<EasyTouchMove>(strip.gameObject);
+        list = Obj(name);
+        etm.pageParents = new[] { list };
+        return etm;
+    }
+
     static readonly int[] heroMedals = { 0, 0, 0, 0, 0, 3, 1, 0, 3, 5, 3, 0, 5 };   // UIReady's hero prices
 
     static void BuildReady()
@@ -281,10 +295,7 @@ public static partial class Scenes
         Quad("ReadyBg", 427, 240, 854, 480, null, 100);
 
         // the hero list: a column at x 90 that scrolls (EasyTouchMove on the strip behind it)
-        GUIQuadObj area = Quad("HeroListArea", 130, 260, 240, 460, null, 50);
-        Touchable(area);
-        EasyTouchMove etm = Add<EasyTouchMove>(area.gameObject);
-        GameObject list = Obj("HeroList");
+        EasyTouchMove etm = ScrollList("HeroListArea", 130, 260, 240, 460, "HeroList", out GameObject list);
         int n = 12;
         ur.waitButtons = new GUIQuadObj[n];
         ur.waitMenus = new MainMenu[n];
@@ -303,8 +314,6 @@ public static partial class Scenes
             lb.medalCount = heroMedals[hero];
             ur.lockButtons[i] = lb.obj;
         }
-        etm.pageParents = new[] { list };
-        etm.moveTar = new Vector2(0, 1);
         etm.headObjs = new[] { ur.waitButtons[0], ur.waitButtons[n - 1] };
         etm.headPosition = new[] { new Vector2(90, 55), new Vector2(90, 460) };
         ur.etm = etm;
@@ -357,10 +366,7 @@ public static partial class Scenes
         Quad("StoreBg", 427, 240, 854, 480, null, 100);
 
         // the goods: one scrolling column of rows (drag on the strip at the left)
-        GUIQuadObj area = Quad("ShopListArea", 427, 270, 760, 400, null, 50);
-        Touchable(area);
-        EasyTouchMove etm = Add<EasyTouchMove>(area.gameObject);
-        GameObject list = Obj("ShopList");
+        EasyTouchMove etm = ScrollList("ShopListArea", 427, 270, 760, 400, "ShopList", out GameObject list);
         float y = 110;
         const float row = 70;
         us.propCounts = new MainMenu[4];
@@ -402,8 +408,6 @@ public static partial class Scenes
         }
         us.epSelectMenu = Quad("EPSelect", 350, epTop, 310, 60, list, 21);
         last = Button("Button-PayEP", 680, y - row, 140, 50, "PayForEP", list, 20);
-        etm.pageParents = new[] { list };
-        etm.moveTar = new Vector2(0, 1);
         etm.headObjs = new[] { first.obj, last.obj };
         etm.headPosition = new[] { first.obj.Location, new Vector2(last.obj.Location.x, 440) };
         us.etm = etm;
@@ -504,12 +508,18 @@ public static partial class Scenes
         uh.helpMesh = Add<MeshRenderer>(Obj("HelpMesh"));
         HelpControl hc = Add<HelpControl>(go);
         hc.help = uh;
+        HelpPages(uh);
+        Finish(init);
+    }
+
+    /// <summary>The four help pages UIHelp shows (child menus -Help1..-Help4), drawn by its own quad manager.</summary>
+    static void HelpPages(UIHelp uh)
+    {
         GUIQuadMgr keep = mgr;
         mgr = uh.helpMgr;
         for (int i = 1; i <= 4; i++)
             Quad("HelpPage" + i, 427, 240, 854, 480, Menu("-Help" + i), 5);
         mgr = keep;
-        Finish(init);
     }
 
     // ---- GameOver ------------------------------------------------------------------------------------------

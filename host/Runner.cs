@@ -117,7 +117,7 @@ public class Runner
                     break;
                 case "type":
                     // the phone keyboard's part: the text the name entry box receives
-                    UIMain.newUserName = a.Length > 1 ? line.Substring(a[0].Length).Trim() : string.Empty;
+                    UIMain.newUserName = line.Substring(a[0].Length).Trim();
                     Print("typed \"" + UIMain.newUserName + "\"");
                     break;
                 case "pause":
@@ -319,17 +319,20 @@ public class Runner
     public string State()
     {
         StringBuilder sb = new StringBuilder();
+        bool battle = Application.loadedLevelName == "MainGame";
         sb.Append("scene: ").Append(Application.loadedLevelName).Append('\n');
         sb.Append("time: ").Append(Fmt(Time.time)).Append("  timeScale: ").Append(Fmt(Time.timeScale))
           .Append("  input: ").Append(MainMenu.isRun ? "on" : "off").Append('\n');
-        if (Application.loadedLevelName != "MainGame") Scenes.MenuState(sb);
+        if (!battle) Scenes.MenuState(sb);
         string menus = string.Join(", ", Scenes.OpenMenus());
         sb.Append("open menu: ").Append(menus.Length > 0 ? menus : "none").Append('\n');
         sb.Append("buttons: ").Append(string.Join(", ", Scenes.VisibleButtons())).Append('\n');
-        List<string> areas = Scenes.TouchAreas();
-        if (areas.Count > 0 && Application.loadedLevelName != "MainGame")
-            sb.Append("touch areas: ").Append(string.Join(", ", areas)).Append('\n');
-        if (Application.loadedLevelName == "MainGame") Scenes.BattleState(sb);
+        if (battle) Scenes.BattleState(sb);
+        else
+        {
+            List<string> areas = Scenes.TouchAreas();
+            if (areas.Count > 0) sb.Append("touch areas: ").Append(string.Join(", ", areas)).Append('\n');
+        }
         return sb.ToString();
     }
 

@@ -115,8 +115,7 @@ public static partial class Scenes
     {
         GUIQuadObj q = Quad(name, x, y, w, h, parent, depth, visible);
         Touchable(q);
-        MainMenu mm = Add<MainMenu>(q.gameObject);
-        mm.obj = q;
+        MainMenu mm = MenuOf(q);
         mm.commandScirptName = command;
         q.gameObject.tag = "MainMenu";
         Bcs b = Add<Bcs>(q.gameObject);
@@ -135,10 +134,14 @@ public static partial class Scenes
     public static MainMenu Framed(string name, float x, float y, int w, int h, int frames, GameObject parent = null,
                                   float depth = 10, bool visible = true)
     {
-        GUIQuadObj q = Quad(name, x, y, w, h, parent, depth, visible);
+        return SetFrames(MenuOf(Quad(name, x, y, w, h, parent, depth, visible)), frames);
+    }
+
+    /// <summary>A MainMenu beside widget q, pointed at it.</summary>
+    static MainMenu MenuOf(GUIQuadObj q)
+    {
         MainMenu mm = Add<MainMenu>(q.gameObject);
         mm.obj = q;
-        SetFrames(mm, frames);
         return mm;
     }
 
@@ -175,7 +178,9 @@ public static partial class Scenes
         GameObject go = Obj("Main Camera");
         go.tag = "MainCamera";
         go.transform.position = new Vector3(0, 10, 0);
-        go.transform.rotation = Quaternion.Euler(90, 0, 0);     // looking straight down (GameControl moves it along its own z)
+        // looking straight down. GameControl pans with Translate(0,0,delta*100000) along the view (-y): only the
+        // rotation's float residue reaches z, which its clamp turns into the +-1 pan of a swipe over open ground.
+        go.transform.rotation = Quaternion.Euler(90, 0, 0);
         Camera cam = Add<Camera>(go);
         cam.orthographic = true;
         cam.orthographicSize = 4.8f;
@@ -260,9 +265,7 @@ public static partial class Scenes
     /// <summary>The quit dialog on Escape/Menu (UIQuit opens child menu Quit through `QuitBg[+Quit]`).</summary>
     public static void QuitDialog()
     {
-        GUIQuadObj bg = Quad("QuitBg[+Quit]", 427, 240, 854, 480, null, 30, false);
-        MainMenu mm = Add<MainMenu>(bg.gameObject);
-        mm.obj = bg;
+        MainMenu mm = MenuOf(Quad("QuitBg[+Quit]", 427, 240, 854, 480, null, 30, false));
         UIQuit uq = Add<UIQuit>(Obj("UIQuit"));
         uq.mm = mm;
         GameObject quit = Menu("Quit");
@@ -350,9 +353,7 @@ public static partial class Scenes
     static List<string> Touchables(bool buttons)
     {
         List<string> names = new List<string>();
-        GameObject top = null;
-        if (MainMenu.openMenus.Count > 0 && ScenesInit.myCmd)
-            top = ScenesInit.myCmd.FindMenu(MainMenu.openMenus[MainMenu.openMenus.Count - 1]);
+        GameObject top = MainMenu.TopMenu();
         foreach (GameObject go in Engine.Objects)
         {
             if (go == null || !go.activeInHierarchy) continue;
@@ -362,16 +363,9 @@ public static partial class Scenes
             Collider c = go.GetComponent(typeof(Collider)) as Collider;
             if (q == null || c == null || !c.enabled || !q.Visible || !q.Enabled || !q.Listed) continue;
             if (q.Width == 0 || q.Height == 0 || q.Location.x < 0 || q.Location.x > 854 || q.Location.y < 0 || q.Location.y > 480) continue;
-            if (top != null && !Under(go.transform, top.transform)) continue;
+            if (top != null && !MainMenu.InMenu(go.transform, top)) continue;
             names.Add(go.name);
         }
         return names;
-    }
-
-    static bool Under(Transform t, Transform root)
-    {
-        for (; t != null; t = t.parent)
-            if (t == root) return true;
-        return false;
     }
 }

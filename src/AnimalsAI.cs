@@ -8,10 +8,7 @@ public class AnimalsAI : MonoBehaviour {
 	public PackedSprite ps;
 	
 	public void AddSpriteManager(SpriteManager sm) {
-		ps.managed = true;
-		ps.manager = sm;
-		ps.renderCamera = Camera.main;
-		sm.AddSprite(ps);
+		SkillControl.AddSprite(ps, sm);
 	}
 	
 	public void ToEnter() {

@@ -56,8 +56,8 @@ public class DataDictionary {
 			PlayerPrefs.DeleteKey("Game"+index+"_Key");
 		}
 		for(int i=1;i<3;i++){
-			string key=PlayerPrefs.HasKey("Game"+i+"_Key")?PlayerPrefs.GetString("Game"+i+"_Key"):string.Empty;
-			string userName=(key!=string.Empty && PlayerPrefs.HasKey(key+"_UserName"))?PlayerPrefs.GetString(key+"_UserName"):string.Empty;
+			string key=PlayerPrefs.GetString("Game"+i+"_Key");
+			string userName=key!=string.Empty?PlayerPrefs.GetString(key+"_UserName"):string.Empty;
 			UIMain.userNames[i-1]=userName;
 			UIMain.userEnabled[i-1]=userName!=string.Empty;
 		}

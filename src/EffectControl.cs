@@ -29,10 +29,7 @@ public class EffectControl : MonoBehaviour {
 		if(ps == null) {
 			GameObject go = (GameObject)Instantiate(effectPrfb, transform.position, Quaternion.identity);
 			ps = go.GetComponent<PackedSprite>();
-			ps.managed = true;
-			ps.manager = gr.weaponSpriteManager;
-			ps.renderCamera = Camera.main;
-			gr.weaponSpriteManager.AddSprite(ps);
+			SkillControl.AddSprite(ps, gr.weaponSpriteManager);
 		}
 		ps.SetColor(Color.white);
 		t = ps.transform;

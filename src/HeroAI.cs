@@ -51,10 +51,7 @@ public class HeroAI : MonoBehaviour {
 	
 	void AddSprite(PackedSprite ps, SpriteManager sm) {
 		if(ps == null || sm == null) return;
-		ps.managed = true;
-		ps.manager = sm;
-		ps.renderCamera = Camera.main;
-		sm.AddSprite(ps);
+		SkillControl.AddSprite(ps, sm);
 	}
 	
 	void Update() {

@@ -47,24 +47,25 @@ public class MainMenu : MonoBehaviour {
 	
 	void Update(){
 		// The touch that opened a menu must not press a button of it; any frame without a new touch ends that.
-		if(isNewMenus){
-			bool began=false;
-			for(int i=0;i<Input.touchCount;i++){
-				if(Input.GetTouch(i).phase==TouchPhase.Began){
-					began=true;
-				}
-			}
-			if(!began){
-				isNewMenus=false;
+		if(isNewMenus && !TouchBegan()){
+			isNewMenus=false;
+		}
+	}
+	
+	static bool TouchBegan(){
+		for(int i=0;i<Input.touchCount;i++){
+			if(Input.GetTouch(i).phase==TouchPhase.Began){
+				return true;
 			}
 		}
+		return false;
 	}
 	
 	public void onGUIDown(Touch touch){
 		if(!isRun || isNewMenus || tag!="MainMenu"){
 			return;
 		}
-		if(isOpenChildMenu && !InOpenMenu()){
+		if(isOpenChildMenu && !InMenu(transform,TopMenu())){
 			return;
 		}
 		isOpen=!isOpen;
@@ -74,18 +75,32 @@ public class MainMenu : MonoBehaviour {
 		if(!string.IsNullOrEmpty(commandScirptName)){
 			gameObject.SendMessage(commandScirptName);
 			Bcs bcs=GetComponent(typeof(Bcs)) as Bcs;
-			if(bcs && bcs.runMMCommand){
-				AnalysisMenu(name);
+			if(!bcs || !bcs.runMMCommand){
+				return;
 			}
-		}else{
-			AnalysisMenu(name);
 		}
+		AnalysisMenu(name);
 	}
 	
-	bool InOpenMenu(){
-		GameObject menu=ScenesInit.myCmd.FindMenu(openMenus[openMenus.Count-1]);
-		for(Transform t=transform;t!=null;t=t.parent){
-			if(menu && t==menu.transform){
+	/// <summary>
+	/// The child menu opened last (the one on top), or null.
+	/// </summary>
+	public static GameObject TopMenu(){
+		if(openMenus.Count==0 || !ScenesInit.myCmd){
+			return null;
+		}
+		return ScenesInit.myCmd.FindMenu(openMenus[openMenus.Count-1]);
+	}
+	
+	/// <summary>
+	/// t is menu or one of its children (false when there is no menu).
+	/// </summary>
+	public static bool InMenu(Transform t,GameObject menu){
+		if(!menu){
+			return false;
+		}
+		for(;t!=null;t=t.parent){
+			if(t==menu.transform){
 				return true;
 			}
 		}

@@ -22,16 +22,21 @@ public class MenuEffects : MonoBehaviour {
 		for(int i=0;i<coms.Length;i++){
 			objs[i]=coms[i] as GUIQuadObj;
 			locations[i]=objs[i].Location;
-			objs[i].Location=new Vector2(locations[i].x,locations[i].y-480);
+			objs[i].Location=Above(locations[i]);
 		}
 	}
 	
 	public IEnumerator StartMenuEffects(bool isOpen){
 		for(int i=0;i<objs.Length;i++){
-			Vector2 tar=isOpen?locations[i]:new Vector2(locations[i].x,locations[i].y-480);
+			Vector2 tar=isOpen?locations[i]:Above(locations[i]);
 			objs[i].AnimateTo(effectTime,null,"",null,"Location",tar,"easing",Ani.AnimationEasingType.SinusoidalEasing);
 			objs[i].StartAnimation(Ani.Animate.OneShot);
 		}
 		yield return new WaitForSeconds(effectTime);
+	}
+	
+	//the same place one screen height up, out of sight
+	static Vector2 Above(Vector2 p){
+		return new Vector2(p.x,p.y-480);
 	}
 }

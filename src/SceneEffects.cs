@@ -20,9 +20,16 @@ public class SceneEffects : MonoBehaviour {
 			curtain.Visible=false;
 			return;
 		}
+		Fade(1,0,gameObject,"HideCurtain");
+	}
+	
+	/// <summary>
+	/// Shows the black curtain at alpha from and tweens it to alpha to, then sends callback to target.
+	/// </summary>
+	void Fade(float from,float to,GameObject target,string callback){
 		curtain.Visible=true;
-		curtain.Tint=new Color(0,0,0,1);
-		curtain.AnimateTo(effectTime,gameObject,"HideCurtain",null,"Tint",new Color(0,0,0,0),"easing",Ani.AnimationEasingType.LinearEasing);
+		curtain.Tint=new Color(0,0,0,from);
+		curtain.AnimateTo(effectTime,target,callback,null,"Tint",new Color(0,0,0,to),"easing",Ani.AnimationEasingType.LinearEasing);
 		curtain.StartAnimation(Ani.Animate.OneShot);
 	}
 	
@@ -35,10 +42,7 @@ public class SceneEffects : MonoBehaviour {
 			yield break;
 		}
 		if(curtain){
-			curtain.Visible=true;
-			curtain.Tint=new Color(0,0,0,0);
-			curtain.AnimateTo(effectTime,null,"",null,"Tint",new Color(0,0,0,1),"easing",Ani.AnimationEasingType.LinearEasing);
-			curtain.StartAnimation(Ani.Animate.OneShot);
+			Fade(0,1,null,"");
 		}
 		yield return new WaitForSeconds(effectTime);
 	}

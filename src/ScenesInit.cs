@@ -19,8 +19,6 @@ public class ScenesInit : MonoBehaviour {
 	public UILoading uiLoading;
 	public string sendMsg=string.Empty;
 	
-	private bool isStarted;
-	
 	void Awake(){
 		menu_Control=menuControl?menuControl:GetComponent(typeof(MenuControl)) as MenuControl;
 		menu_Effects=menuEffects?menuEffects:GetComponent(typeof(MenuEffects)) as MenuEffects;
@@ -36,12 +34,8 @@ public class ScenesInit : MonoBehaviour {
 		DataDictionary.UpdateDataTeam(0);
 	}
 	
-	void Start(){
-		isStarted=true;
-	}
-	
 	void Update(){
-		if(isStarted && sendMsg!=string.Empty){
+		if(sendMsg!=string.Empty){
 			string msg=sendMsg;
 			sendMsg=string.Empty;
 			SendMessage(msg,SendMessageOptions.DontRequireReceiver);

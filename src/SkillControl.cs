@@ -13,7 +13,7 @@ public class SkillControl : MonoBehaviour {
 		GameObject go = (GameObject)Instantiate(gr.weaponPrfb[id], originalPos, Quaternion.identity);
 		WeaponAI wa = go.GetComponent<WeaponAI>();
 		wa.wp.Init(id);
-		AddSprite(wa.ps);
+		AddSprite(wa.ps, gr.weaponSpriteManager);
 		wa.ps.Hide(false);
 		wa.ps.SetColor(Color.white);
 		wa.ps.PlayAnim(0);
@@ -25,16 +25,19 @@ public class SkillControl : MonoBehaviour {
 	public RemoveAI SpawnRemove() {
 		GameObject go = (GameObject)Instantiate(gr.removePrfb, originalPos, Quaternion.identity);
 		RemoveAI ra = go.GetComponent<RemoveAI>();
-		AddSprite(ra.ps);
+		AddSprite(ra.ps, gr.weaponSpriteManager);
 		ra.ps.Hide(false);
 		return ra;
 	}
 	
-	void AddSprite(PackedSprite ps) {
+	/// <summary>
+	/// Puts ps in sm's batch, drawn by the main camera, as MonsterAI.AddSpriteManager does for monsters.
+	/// </summary>
+	public static void AddSprite(PackedSprite ps, SpriteManager sm) {
 		ps.managed = true;
-		ps.manager = gr.weaponSpriteManager;
+		ps.manager = sm;
 		ps.renderCamera = Camera.main;
-		gr.weaponSpriteManager.AddSprite(ps);
+		sm.AddSprite(ps);
 	}
 	
 	string MinesKey() {

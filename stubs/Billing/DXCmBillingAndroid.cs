@@ -1,7 +1,7 @@
 // Stands in for the carrier billing SDK (DXCmBillingAndroid, the Android plugin that charges a
 // product to the phone bill). Nothing is charged, paid or granted here: every request is answered
 // unpaid ("2") one frame later, by sending the caller's method with the answer to the object of
-// the caller's name, as the SDK does. Answer is for tests only; the game never sets it.
+// the caller's name, as the SDK does.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,21 +19,18 @@ public class DXCmBillingAndroid
 		}
 	}
 
-	// The answer every request gets: "2" (unpaid). Only a test's own code may change it.
-	public string Answer = "2";
-
 	Relay relay;
 
 	public void DoBillingFast(string objectName, string method, int product)
 	{
 		if (relay == null)
 			relay = new GameObject("DXCmBillingAndroid").AddComponent<Relay>();
-		relay.Add(new Request { objectName = objectName, method = method, product = product, answer = Answer, frame = Time.frameCount });
+		relay.Add(new Request { objectName = objectName, method = method, product = product, frame = Time.frameCount });
 	}
 
 	class Request
 	{
-		public string objectName, method, answer;
+		public string objectName, method;
 		public int product;
 		public int frame;
 	}
@@ -54,10 +51,10 @@ public class DXCmBillingAndroid
 			pending.RemoveAll(r => r.frame < Time.frameCount);
 			foreach (Request r in due)
 			{
-				Debug.Log("DXCmBilling: product " + r.product + " -> " + r.objectName + "." + r.method + "(\"" + r.answer + "\")");
+				Debug.Log("DXCmBilling: product " + r.product + " -> " + r.objectName + "." + r.method + "(\"2\")");
 				GameObject go = GameObject.Find(r.objectName);
 				if (go != null)
-					go.SendMessage(r.method, r.answer, SendMessageOptions.DontRequireReceiver);
+					go.SendMessage(r.method, "2", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}

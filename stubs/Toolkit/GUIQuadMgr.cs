@@ -7,9 +7,6 @@ public class GUIQuadMgr : MonoBehaviour
 {
 	List<GUIQuadObj> quads = new List<GUIQuadObj>();
 
-	// Quads initialised with this manager (destroyed ones included until the list is rebuilt).
-	public List<GUIQuadObj> Quads { get { return quads; } }
-
 	internal void Add(GUIQuadObj q)
 	{
 		if (!quads.Contains(q))

@@ -4,7 +4,6 @@ using UnityEngine;
 
 public class GUITextObj : MonoBehaviour
 {
-	public string text = "";
 	public Vector2 Location;
 	public bool Enabled = true;
 

@@ -5,11 +5,9 @@ namespace UnityEngine
     {
         [SerializeField] bool m_Orthographic = true;
         [SerializeField] float m_OrthographicSize = 4.8f;
-        [SerializeField] float m_Depth;
 
         public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public float depth { get { return m_Depth; } set { m_Depth = value; } }
 
         // The enabled camera on the first active object tagged "MainCamera".
         public static Camera main

@@ -20,7 +20,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public int priority { get; set; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -168,17 +167,10 @@ namespace UnityEngine
             calls.Add(new Call { owner = owner, name = name, at = Time.time + time, rate = rate });
         }
 
-        internal static void Cancel(MonoBehaviour owner, string name)
+        internal static void Cancel(MonoBehaviour owner)
         {
             foreach (Call c in calls)
-                if (ReferenceEquals(c.owner, owner) && (name == null || c.name == name)) c.dead = true;
-        }
-
-        internal static bool Pending(MonoBehaviour owner, string name)
-        {
-            foreach (Call c in calls)
-                if (!c.dead && ReferenceEquals(c.owner, owner) && (name == null || c.name == name)) return true;
-            return false;
+                if (ReferenceEquals(c.owner, owner)) c.dead = true;
         }
 
         internal static void Clear() { calls.Clear(); }

@@ -55,13 +55,13 @@ namespace UnityEngine
             foreach (Component c in g.components) c.destroyed = true;
         }
 
-        // Clears the scene (DontDestroyOnLoad objects stay), then the handler builds the new one with Awake
-        // held back; Awake (and OnEnable) then run on the new active objects in creation order.
+        // Clears the scene, then the handler builds the new one with Awake held back; Awake (and OnEnable)
+        // then run on the new active objects in creation order.
         public static void LoadLevel(string name)
         {
             pendingLevel = null;
             foreach (GameObject g in scene.ToArray())
-                if (!g.destroyed && g.transform.parentRaw == null && !g.keepOnLoad) DestroyNow(g, true);
+                if (!g.destroyed && g.transform.parentRaw == null) DestroyNow(g);
             pendingDestroy.RemoveAll(p => p.Key.destroyed);
             Application.loadedLevelName = name;
             deferring = true;
@@ -242,12 +242,12 @@ namespace UnityEngine
                     if (p.Value <= Time.time) due.Add(p.Key);
                 if (due.Count == 0) return;
                 pendingDestroy.RemoveAll(p => p.Value <= Time.time);
-                foreach (Object o in due) DestroyNow(o, true);
+                foreach (Object o in due) DestroyNow(o);
             }
         }
 
         // Destroys an object now: a GameObject with its children (OnDisable, OnDestroy), or one component.
-        static void DestroyNow(Object o, bool notify)
+        static void DestroyNow(Object o)
         {
             if (o.destroyed) return;
             GameObject g = o as GameObject;
@@ -265,14 +265,11 @@ namespace UnityEngine
             }
             else if (comp is MonoBehaviour) scripts.Add((MonoBehaviour)comp);
 
-            if (notify)
+            foreach (MonoBehaviour b in scripts)
             {
-                foreach (MonoBehaviour b in scripts)
-                {
-                    if (!b.awoken || b.destroyed) continue;
-                    if (b.enabled && b.go.activeInHierarchy) Messages.Call(b, "OnDisable");
-                    Messages.Call(b, "OnDestroy");
-                }
+                if (!b.awoken || b.destroyed) continue;
+                if (b.enabled && b.go.activeInHierarchy) Messages.Call(b, "OnDisable");
+                Messages.Call(b, "OnDestroy");
             }
 
             if (tree != null)

@@ -10,7 +10,5 @@ namespace UnityEngine
             Vector3 m = Input.mousePosition;
             return position.Contains(new Vector2(m.x, Screen.height - m.y));
         }
-
-        public static void Label(Rect position, string text) { }
     }
 }

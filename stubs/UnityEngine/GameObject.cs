@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (headless, no drawing): GameObject — components, active state (Unity 4 rules), tags, layers, Find.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -12,7 +11,6 @@ namespace UnityEngine
         string objectTag = "Untagged";
         internal bool activeSelfFlag = true;
         internal bool isAsset;      // a prefab (Engine.MakePrefab): no Awake/Update, not found by Find
-        internal bool keepOnLoad;   // DontDestroyOnLoad
         internal int order;         // creation order
 
         public int layer;
@@ -28,11 +26,6 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         public Transform transform { get { return tr; } }
         public GameObject gameObject { get { return this; } }
 
@@ -41,8 +34,6 @@ namespace UnityEngine
             get { return objectTag; }
             set { objectTag = value; }
         }
-
-        public bool CompareTag(string tag) { return objectTag == tag; }
 
         // ---- active state: an object runs when it and all its parents are active ----
         public bool activeSelf { get { return activeSelfFlag; } }
@@ -97,8 +88,6 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(string className) { return AddComponent(FindType(className)); }
-
         internal Component AddComponentInternal(Type type, bool wake)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -106,19 +95,6 @@ namespace UnityEngine
             components.Add(c);
             Engine.ComponentAdded(c, wake);
             return c;
-        }
-
-        internal static Type FindType(string className)
-        {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type[] types;
-                try { types = a.GetTypes(); }
-                catch (ReflectionTypeLoadException e) { types = e.Types; }
-                foreach (Type t in types)
-                    if (t != null && t.Name == className && typeof(Component).IsAssignableFrom(t)) return t;
-            }
-            return null;
         }
 
         public Component GetComponent(Type type)
@@ -129,37 +105,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (c.GetType().Name == type) return c;
-            return null;
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c)) list.Add(c);
-            return list.ToArray();
-        }
-
-        public T[] GetComponents<T>() where T : Component { return Cast<T>(GetComponents(typeof(T))); }
-
-        // depth first, active objects only
-        public Component GetComponentInChildren(Type type)
-        {
-            foreach (GameObject g in Subtree())
-            {
-                if (!g.activeInHierarchy) continue;
-                Component c = g.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-
-        public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 
         public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 
@@ -192,7 +137,6 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
         // ---- messages ----
@@ -201,28 +145,14 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, options); }
 
-        public void BroadcastMessage(string methodName) { Messages.Broadcast(this, methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { Messages.Broadcast(this, methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Broadcast(this, methodName, null, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Messages.Broadcast(this, methodName, parameter, options); }
+        public void BroadcastMessage(string methodName) { Messages.Broadcast(this, methodName, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Broadcast(this, methodName, options); }
 
         // ---- finding (active scene objects only) ----
         public static GameObject Find(string name)
         {
-            if (name.IndexOf('/') < 0)
-            {
-                foreach (GameObject g in Engine.scene)
-                    if (g.name == name && g.activeInHierarchy) return g;
-                return null;
-            }
-            bool fromRoot = name.StartsWith("/");
-            string[] parts = name.Trim('/').Split(new[] { '/' }, 2);
             foreach (GameObject g in Engine.scene)
-            {
-                if (g.name != parts[0] || (fromRoot && g.transform.parent != null)) continue;
-                Transform t = parts.Length > 1 ? g.transform.Find(parts[1]) : g.transform;
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-            }
+                if (g.name == name && g.activeInHierarchy) return g;
             return null;
         }
 
@@ -233,14 +163,6 @@ namespace UnityEngine
             foreach (GameObject g in Engine.scene)
                 if (g.objectTag == tag && g.activeInHierarchy) return g;
             return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject g in Engine.scene)
-                if (g.objectTag == tag && g.activeInHierarchy) list.Add(g);
-            return list.ToArray();
         }
     }
 }

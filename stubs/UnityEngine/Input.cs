@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         Began = 0,
         Moved = 1,
-        Stationary = 2,
         Ended = 3,
         Canceled = 4
     }
@@ -18,7 +17,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -50,33 +48,28 @@ namespace UnityEngine
     {
         static Touch[] current = new Touch[0];
         static Vector3 mouse;
-        static bool mouseHeld, mouseDown, mouseUp;
+        static bool mouseHeld, mouseDown;
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static int touchCount { get { return current.Length; } }
-        public static Touch[] touches { get { return (Touch[])current.Clone(); } }
         public static Touch GetTouch(int index) { return current[index]; }
 
         public static Vector3 mousePosition { get { return mouse; } }
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
 
         // ---- host ----
 
         // The touches of the next frame only.
-        public static void SetTouches(params Touch[] touches) { current = touches ?? new Touch[0]; }
+        public static void SetTouches(params Touch[] touches) { current = touches; }
 
-        // Moves the mouse; down=true on a released button makes GetMouseButtonDown(0) true for the next frame,
-        // down=false on a held one makes GetMouseButtonUp(0) true.
+        // Moves the mouse; down=true on a released button makes GetMouseButtonDown(0) true for the next frame.
         public static void SetMouse(Vector3 screenPos, bool down)
         {
             mouse = screenPos;
             if (down && !mouseHeld) mouseDown = true;
-            if (!down && mouseHeld) mouseUp = true;
             mouseHeld = down;
         }
 
@@ -87,7 +80,6 @@ namespace UnityEngine
         {
             current = new Touch[0];
             mouseDown = false;
-            mouseUp = false;
             keysDown.Clear();
         }
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -30,7 +29,7 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is Component && !(pair.Key is Transform))
-                    CopyFields(pair.Key, pair.Value, typeof(Component), map);
+                    CopyFields(pair.Key, pair.Value, map);
             }
 
             // 3. Awake on the copy
@@ -68,9 +67,9 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
-        static void CopyFields(object src, object dst, Type stopAt, Dictionary<Object, Object> map)
+        static void CopyFields(Object src, Object dst, Dictionary<Object, Object> map)
         {
-            for (Type t = src.GetType(); t != null && t != stopAt && t != typeof(object); t = t.BaseType)
+            for (Type t = src.GetType(); t != typeof(Component); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
@@ -86,20 +85,12 @@ namespace UnityEngine
             if (t.IsValueType || t == typeof(string)) return true;
             if (typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && IsElement(t.GetElementType());
-            if (IsList(t)) return IsElement(t.GetGenericArguments()[0]);
-            return IsPlainSerializableClass(t);
+            return IsList(t) && IsElement(t.GetGenericArguments()[0]);
         }
 
         static bool IsElement(Type t) { return !t.IsArray && !IsList(t) && IsSerializable(t); }
 
         static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
-
-        static bool IsPlainSerializableClass(Type t)
-        {
-            if (!t.IsClass || t.IsAbstract || !t.IsDefined(typeof(SerializableAttribute), false)) return false;
-            string ns = t.Namespace ?? "";
-            return !ns.StartsWith("System") && t.Assembly != typeof(object).Assembly;
-        }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)
         {
@@ -119,17 +110,10 @@ namespace UnityEngine
                 for (int i = 0; i < a.Length; i++) b.SetValue(CopyValue(a.GetValue(i), map), i);
                 return b;
             }
-            if (IsList(t))
-            {
-                IList list = (IList)Activator.CreateInstance(t);
-                foreach (object e in (IList)v) list.Add(CopyValue(e, map));
-                return list;
-            }
-            // a [Serializable] plain class: deep copy
-            bool hasCtor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
-            object plain = hasCtor ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
-            CopyFields(v, plain, typeof(object), map);
-            return plain;
+            // a List<>
+            IList list = (IList)Activator.CreateInstance(t);
+            foreach (object e in (IList)v) list.Add(CopyValue(e, map));
+            return list;
         }
     }
 }

@@ -118,11 +118,11 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + name + " has no receiver!");
         }
 
-        internal static void Broadcast(GameObject go, string name, object value, SendMessageOptions options)
+        internal static void Broadcast(GameObject go, string name, SendMessageOptions options)
         {
             bool received = false;
             foreach (GameObject g in go.Subtree())
-                if (Deliver(g, name, value)) received = true;
+                if (Deliver(g, name, null)) received = true;
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("BroadcastMessage " + name + " has no receiver!");
         }

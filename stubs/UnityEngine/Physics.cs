@@ -14,8 +14,8 @@ namespace UnityEngine
             d = direction.normalized;
         }
 
-        public Vector3 origin { get { return o; } set { o = value; } }
-        public Vector3 direction { get { return d; } set { d = value.normalized; } }
+        public Vector3 origin { get { return o; } }
+        public Vector3 direction { get { return d; } }
         public Vector3 GetPoint(float distance) { return o + d * distance; }
         public override string ToString() { return "Origin: " + o + ", Dir: " + d; }
     }
@@ -23,36 +23,8 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center;
-        public Vector3 extents;
-
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            extents = size * 0.5f;
-        }
-
-        public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
-
-        public bool Contains(Vector3 p)
-        {
-            return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-        }
-
-        public bool Intersects(Bounds b)
-        {
-            return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-        }
     }
 
     public class Collider : Component
@@ -65,44 +37,28 @@ namespace UnityEngine
 
         // world shape: a box (center, half size) or a sphere (center, radius)
         internal virtual bool IsSphere { get { return false; } }
-        internal virtual Vector3 WorldCenter { get { return transform.position; } }
         internal virtual Vector3 HalfSize { get { return Abs(transform.lossyScale) * 0.5f; } }
         internal virtual float Radius { get { return 0f; } }
 
         internal static Vector3 Abs(Vector3 v) { return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z)); }
-
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 half = IsSphere ? Vector3.one * Radius : HalfSize;
-                return new Bounds(WorldCenter, half * 2f);
-            }
-        }
     }
 
     public class BoxCollider : Collider
     {
-        [SerializeField] Vector3 m_Center;
         [SerializeField] Vector3 m_Size = Vector3.one;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 
-        internal override Vector3 WorldCenter { get { return transform.position + Vector3.Scale(m_Center, transform.lossyScale); } }
         internal override Vector3 HalfSize { get { return Abs(Vector3.Scale(m_Size, transform.lossyScale)) * 0.5f; } }
     }
 
     public class SphereCollider : Collider
     {
-        [SerializeField] Vector3 m_Center;
         [SerializeField] float m_Radius = 0.5f;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public float radius { get { return m_Radius; } set { m_Radius = value; } }
 
         internal override bool IsSphere { get { return true; } }
-        internal override Vector3 WorldCenter { get { return transform.position + Vector3.Scale(m_Center, transform.lossyScale); } }
 
         internal override float Radius
         {
@@ -114,10 +70,7 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh;
-    }
+    public class MeshCollider : Collider { }
 
     // A collider's world shape: an axis-aligned box (center, half size) or a sphere (center, radius).
     internal struct Shape
@@ -128,7 +81,7 @@ namespace UnityEngine
 
         public static Shape Of(Collider c)
         {
-            Shape s = new Shape { sphere = c.IsSphere, center = c.WorldCenter };
+            Shape s = new Shape { sphere = c.IsSphere, center = c.transform.position };
             if (s.sphere) s.radius = c.Radius;
             else s.half = c.HalfSize;
             return s;
@@ -151,10 +104,9 @@ namespace UnityEngine
         }
 
         // distance along the ray to where it enters the shape; a ray starting inside does not hit
-        public bool Intersect(Ray ray, out float t, out Vector3 normal)
+        public bool Intersect(Ray ray, out float t)
         {
             t = 0f;
-            normal = Vector3.zero;
             Vector3 o = ray.origin, d = ray.direction;
             if (sphere)
             {
@@ -164,12 +116,10 @@ namespace UnityEngine
                 float disc = b * b - cc;
                 if (b > 0f || disc < 0f) return false;
                 t = -b - Mathf.Sqrt(disc);
-                normal = (ray.GetPoint(t) - center).normalized;
                 return true;
             }
             Vector3 min = center - half, max = center + half;
             float tNear = float.NegativeInfinity, tFar = float.PositiveInfinity;
-            int axis = 0;
             for (int i = 0; i < 3; i++)
             {
                 if (Mathf.Abs(d[i]) < 1e-8f)
@@ -179,13 +129,12 @@ namespace UnityEngine
                 }
                 float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
                 if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
-                if (t1 > tNear) { tNear = t1; axis = i; }
+                if (t1 > tNear) tNear = t1;
                 if (t2 < tFar) tFar = t2;
                 if (tNear > tFar) return false;
             }
             if (tNear < 0f) return false;
             t = tNear;
-            normal[axis] = d[axis] > 0f ? -1f : 1f;
             return true;
         }
     }
@@ -194,7 +143,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         // enabled colliders on active scene objects
         static List<Collider> Live()
@@ -214,14 +162,8 @@ namespace UnityEngine
 
         static bool InMask(Collider c, int layerMask) { return (layerMask & (1 << c.gameObject.layer)) != 0; }
 
-        public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, distance, layerMask);
-        }
-
         // The nearest hit (triggers included).
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = new RaycastHit();
             bool found = false;
@@ -230,16 +172,15 @@ namespace UnityEngine
             {
                 if (!InMask(c, layerMask)) continue;
                 float t;
-                Vector3 normal;
-                if (!Shape.Of(c).Intersect(ray, out t, out normal) || t > best) continue;
+                if (!Shape.Of(c).Intersect(ray, out t) || t > best) continue;
                 best = t;
                 found = true;
-                hitInfo = new RaycastHit { point = ray.GetPoint(t), normal = normal, distance = t, collider = c };
+                hitInfo = new RaycastHit { point = ray.GetPoint(t), collider = c };
             }
             return found;
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             List<Collider> list = new List<Collider>();
             foreach (Collider c in Live())

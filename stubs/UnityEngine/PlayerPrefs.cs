@@ -52,8 +52,6 @@ namespace UnityEngine
             Write();
         }
 
-        public static void Save() { }
-
         // ---- host ----
 
         // every key with its int, float or string value, keys in ordinal order

@@ -37,17 +37,15 @@ namespace UnityEngine
         // ---- scripts ----
         public static Object Load(string path) { return Load(path, null); }
 
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
         // The registered object (when it fits the type), else a blank placeholder named after the path:
-        // a Texture2D for no type/Texture/Texture2D, an AudioClip, an empty prefab for GameObject.
+        // a Texture2D for no type or Texture2D, an AudioClip, an empty prefab for GameObject.
         public static Object Load(string path, Type systemTypeInstance)
         {
             Object obj;
             if (registered.TryGetValue(path, out obj) && (systemTypeInstance == null || systemTypeInstance.IsInstanceOfType(obj)))
                 return obj;
             Type type = systemTypeInstance;
-            if (type == null || type == typeof(Object) || type == typeof(Texture)) type = typeof(Texture2D);
+            if (type == null) type = typeof(Texture2D);
             string key = type.FullName + ":" + path;
             if (placeholders.TryGetValue(key, out obj)) return obj;
             if (type == typeof(GameObject))
@@ -56,19 +54,16 @@ namespace UnityEngine
                 Engine.MakePrefab(go);
                 obj = go;
             }
-            else if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Component).IsAssignableFrom(type))
+            else
             {
                 obj = (Object)Activator.CreateInstance(type);
                 obj.name = path;
             }
-            else return null;
             placeholders[key] = obj;
             return obj;
         }
 
-        // Registered objects under path + "/", in the order they were registered.
-        public static Object[] LoadAll(string path) { return LoadAll(path, null); }
-
+        // Registered objects under path + "/" of that type, in the order they were registered.
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             List<Object> list = new List<Object>();
@@ -76,7 +71,7 @@ namespace UnityEngine
             foreach (string p in order)
             {
                 Object obj = registered[p];
-                if (p.StartsWith(prefix, StringComparison.Ordinal) && (systemTypeInstance == null || systemTypeInstance.IsInstanceOfType(obj)))
+                if (p.StartsWith(prefix, StringComparison.Ordinal) && systemTypeInstance.IsInstanceOfType(obj))
                     list.Add(obj);
             }
             return list.ToArray();
