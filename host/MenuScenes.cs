@@ -85,13 +85,12 @@ public static partial class Scenes
         Quad("OptionBg", 427, 240, 520, 360, opt, 6);
         Slider("MusicSlider", 0, 170, opt);
         Slider("SoundSlider", 1, 240, opt);
-        Bcs lang = Button("Button-Language", 427, 320, 160, 50, "ChangeLanguage", opt, 5);
-        GUIQuadObj zh = Quad("Language-zh", 427, 320, 120, 40, opt, 4, false);
-        GUIQuadObj en = Quad("Language-en", 427, 320, 120, 40, opt, 4, false);
-        bool isEn = Multilingual.Language == "en";
-        (isEn ? en : zh).Visible = true;
-        ui.languageObjs = new[] { zh, en };
-        lang.languageObjs = isEn ? new[] { en, zh } : new[] { zh, en };
+        // one button per language, hidden until UIMain.LoadLanguageButtons shows the current one; it turns itself out, the other in
+        Bcs zh = Button("Button-Language-zh", 427, 320, 160, 50, "ChangeLanguage", opt, 5, false);
+        Bcs en = Button("Button-Language-en", 427, 320, 160, 50, "ChangeLanguage", opt, 5, false);
+        ui.languageObjs = new[] { zh.obj, en.obj };
+        zh.languageObjs = new[] { zh.obj, en.obj };
+        en.languageObjs = new[] { en.obj, zh.obj };
         Button("Button-CloseOption[-Option]", 650, 100, 50, 50, "CloseOptions", opt, 5);
     }
 
@@ -382,8 +381,8 @@ public static partial class Scenes
             if (first == null) first = b;
             last = b;
         }
-        // packs bought through billing (Bcs.BuyStoreProp: 2 mines+3, 3 grenades+3, 4 bombings+3, 5 medal+1, 6 medals+3, 7 all+5)
-        for (int p = 2; p <= 7; p++, y += row)
+        // packs bought through billing (Bcs.BuyStoreProp: 2 mines+3, 3 grenades+3, 4 bombings+3, 5 medal+1, 6 medals+3, 7 all+5, 8 VIP)
+        for (int p = 2; p <= 8; p++, y += row)
         {
             Quad("Pack" + p, 300, y, 200, 50, list, 20);
             Bcs b = Button("Button-Pack" + p, 680, y, 140, 50, "BuyStoreProp", list, 20);

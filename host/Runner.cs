@@ -128,9 +128,7 @@ public class Runner
                     Frames(1);
                     break;
                 case "quit":
-                    Engine.SendToAll("OnApplicationQuit", null);
-                    Quit = true;
-                    Print("quit");
+                    Application.Quit();
                     break;
                 case "prefs":
                     Prefs(a.Length > 1 ? a[1] : "");

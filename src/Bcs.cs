@@ -421,6 +421,7 @@ public class Bcs : MonoBehaviour
         if (UIMain.isEditorName)
         {
             ReNameUser();
+            UIMain.isEditorName = false;
         }
         else
         {

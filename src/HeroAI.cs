@@ -151,6 +151,11 @@ public class HeroAI : MonoBehaviour {
 		heroSprite.PlayAnim(faceIndex + 5);
 	}
 	
+	// Sent by TouchBuild and BuildRef when hero 11 is set down.
+	public void StartPlayAnim() {
+		heroSprite.PlayAnim(faceIndex);
+	}
+	
 	/// <summary>
 	/// Told by the monster this hero killed; the attack loop picks a new target after its wait.
 	/// </summary>

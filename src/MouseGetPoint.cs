@@ -33,12 +33,11 @@ public class MouseGetPoint : MonoBehaviour
 				if(outPrint[i].x!=0)
 				{
 					// Each component is cut two digits past the decimal point, e.g. 3.14159
-					// becomes "3.14"; this relies on the string containing a "." and at least two
-					// digits after it.
+					// becomes "3.14"; "F6" always gives a "." and six digits after it.
 					strOut += "new Vector3( "
-						+ outPrint[i].x.ToString().Substring(0, outPrint[i].x.ToString().IndexOf(".") + 3) + "f , "
-						+ outPrint[i].y.ToString().Substring(0, outPrint[i].y.ToString().IndexOf(".") + 3) + "f , "
-						+ outPrint[i].z.ToString().Substring(0, outPrint[i].z.ToString().IndexOf(".") + 3) + "f ),\n";
+						+ outPrint[i].x.ToString("F6").Substring(0, outPrint[i].x.ToString("F6").IndexOf(".") + 3) + "f , "
+						+ outPrint[i].y.ToString("F6").Substring(0, outPrint[i].y.ToString("F6").IndexOf(".") + 3) + "f , "
+						+ outPrint[i].z.ToString("F6").Substring(0, outPrint[i].z.ToString("F6").IndexOf(".") + 3) + "f ),\n";
 				}
 			}
 			if(strOut.Length>0)
@@ -81,9 +80,9 @@ public class MouseGetPoint : MonoBehaviour
 	
 	void Awake ()
 	{
-		// Runs in every build, not only in the editor, and adds to a shared list each time this
-		// object wakes.
-		GameInit.heros.Add(3);
+		// Runs in every build, not only in the editor; the shared list gets hero 3 at most once.
+		if(!GameInit.heros.Contains(3))
+			GameInit.heros.Add(3);
 		
 		if(Application.isEditor)
 		{

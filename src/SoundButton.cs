@@ -17,6 +17,12 @@ public class SoundButton : MonoBehaviour {
 	
 	
 	
+	// Opening the options shows the knob at the stored volume.
+	void OnEnable()
+	{
+		LoadOptions();
+	}
+	
 	public void onGUIDown(Touch iTouch) 
 	{
 		// Screen x is scaled to an 854-unit-wide layout, e.g. x 640 on a 1280 screen gives 427.

@@ -60,6 +60,7 @@ public class UIMain : MonoBehaviour {
 			LoadDefaultSettings("Player1");
 		}
 		LoadGameKey();
+		LoadLanguageButtons();
 		// True only when the save flag key exists and holds 1; a missing key counts as no save.
 		bool isHasSave=(PlayerPrefs.HasKey(DataDictionary.gameKey+saveStr)?PlayerPrefs.GetInt(DataDictionary.gameKey+saveStr)==1?true:false:false);
 		// boundObjs[6] is greyed and disabled without a save; on the back path boundObjs[8] copies
@@ -264,7 +265,7 @@ public class UIMain : MonoBehaviour {
 	
 	//加载默认的数据
 	public void LoadDefaultSettings (string key) {
-		// Item counts are only seeded when missing, but _EP is overwritten with 200 every call.
+		// Item counts and EP are only seeded when missing.
 		if(!PlayerPrefs.HasKey(key+"_Prop1")){
 			PlayerPrefs.SetInt(key+"_Prop1",3);
 		}
@@ -274,7 +275,9 @@ public class UIMain : MonoBehaviour {
 		if(!PlayerPrefs.HasKey(key+"_Prop3")){
 			PlayerPrefs.SetInt(key+"_Prop3",1);
 		}
-		PlayerPrefs.SetInt(key+"_EP",200);
+		if(!PlayerPrefs.HasKey(key+"_EP")){
+			PlayerPrefs.SetInt(key+"_EP",200);
+		}
 	}
 	
 	//加载语言按钮的状态
@@ -285,9 +288,11 @@ public class UIMain : MonoBehaviour {
 	
 	//检测GameKey
 	private void LoadGameKey(){
-		// The stored value is read but always replaced by "Player1".
+		// The stored value is kept; "Player1" only when none is stored.
 		string gameKey = (PlayerPrefs.HasKey("Game_Key")? PlayerPrefs.GetString("Game_Key"):string.Empty);
-		gameKey="Player1";
+		if(gameKey==string.Empty){
+			gameKey="Player1";
+		}
 		DataDictionary.gameKey =gameKey;
 		
 		PlayerPrefs.SetString("Game_Key",gameKey);

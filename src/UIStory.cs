@@ -139,10 +139,13 @@ public class UIStory : MonoBehaviour
 
         if (propIndex == 4 && ep >= propCost[propIndex - 1])
         {
+            ep -= propCost[propIndex - 1];
+            PlayerPrefs.SetInt(DataDictionary.gameKey + "_EP", ep);
             int medal = PlayerPrefs.GetInt(DataDictionary.gameKey + "_Medal");
             medal += 1;
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_Medal", medal);
             UpdatePropCount(propIndex, medal);
+            this.InitMoney();
         }
         else if (ep >= propCost[propIndex - 1] && prop < 99)
         {

@@ -74,7 +74,7 @@ public class MenuTests
 	{
 		Runner r = Run(null);
 		Assert.Equal("zh-Hans", Multilingual.Language);
-		Do(r, "click Button-Option", "wait 1", "click Button-Language", "wait 1.5");
+		Do(r, "click Button-Option", "wait 1", "click Button-Language-zh", "wait 1.5");
 		Assert.Equal("en", PlayerPrefs.GetString("Language"));
 		Assert.Equal(2, r.Lines.Count(l => l == "[scene MainMenu]"));
 		Assert.True(MainMenu.isRun);

@@ -21,6 +21,8 @@ namespace UnityEngine
 
         public static void Quit()
         {
+            // As the engine: the scene's scripts hear OnApplicationQuit before the program stops.
+            Engine.SendToAll("OnApplicationQuit", null);
             if (Engine.QuitHandler != null) Engine.QuitHandler();
         }
 

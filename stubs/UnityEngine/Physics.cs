@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (headless, no drawing): colliders, Raycast, OverlapSphere and trigger messages.
-// Boxes are axis-aligned (the transform's rotation is ignored); a MeshCollider is a unit box.
+// Boxes turn with their transform's rotation; a MeshCollider is a unit box.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -72,35 +72,59 @@ namespace UnityEngine
 
     public class MeshCollider : Collider { }
 
-    // A collider's world shape: an axis-aligned box (center, half size) or a sphere (center, radius).
+    // A collider's world shape: a box (center, half size, turned by its transform's rotation) or a sphere.
     internal struct Shape
     {
         public bool sphere;
         public Vector3 center, half;
+        public Quaternion rot;
         public float radius;
 
         public static Shape Of(Collider c)
         {
-            Shape s = new Shape { sphere = c.IsSphere, center = c.transform.position };
+            Shape s = new Shape { sphere = c.IsSphere, center = c.transform.position, rot = c.transform.rotation };
             if (s.sphere) s.radius = c.Radius;
             else s.half = c.HalfSize;
             return s;
         }
 
+        // a world point in the box's own axes, relative to its center
+        Vector3 Local(Vector3 p) { return Quaternion.Inverse(rot) * (p - center); }
+
         public bool TouchesSphere(Vector3 p, float r)
         {
             if (sphere) return (p - center).sqrMagnitude <= (r + radius) * (r + radius);
-            Vector3 min = center - half, max = center + half;
-            Vector3 q = new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
-            return (p - q).sqrMagnitude <= r * r;
+            Vector3 l = Local(p);
+            Vector3 q = new Vector3(Mathf.Clamp(l.x, -half.x, half.x), Mathf.Clamp(l.y, -half.y, half.y), Mathf.Clamp(l.z, -half.z, half.z));
+            return (l - q).sqrMagnitude <= r * r;
+        }
+
+        Vector3 Axis(int i) { return rot * (i == 0 ? Vector3.right : i == 1 ? Vector3.up : Vector3.forward); }
+
+        // the box's half length along a direction
+        float Reach(Vector3 dir)
+        {
+            float r = 0f;
+            for (int i = 0; i < 3; i++) r += half[i] * Mathf.Abs(Vector3.Dot(Axis(i), dir));
+            return r;
         }
 
         public bool Overlaps(Shape o)
         {
             if (sphere) return o.TouchesSphere(center, radius);
             if (o.sphere) return TouchesSphere(o.center, o.radius);
-            Vector3 d = center - o.center, h = half + o.half;
-            return Mathf.Abs(d.x) <= h.x && Mathf.Abs(d.y) <= h.y && Mathf.Abs(d.z) <= h.z;
+            // two boxes: apart when some face axis, or a cross of an edge of each, separates them
+            List<Vector3> axes = new List<Vector3>();
+            for (int i = 0; i < 3; i++)
+            {
+                axes.Add(Axis(i));
+                axes.Add(o.Axis(i));
+                for (int j = 0; j < 3; j++) axes.Add(Vector3.Cross(Axis(i), o.Axis(j)));
+            }
+            Vector3 d = o.center - center;
+            foreach (Vector3 a in axes)
+                if (a.sqrMagnitude > 1e-8f && Mathf.Abs(Vector3.Dot(d, a)) > Reach(a) + o.Reach(a) + 1e-5f) return false;
+            return true;
         }
 
         // distance along the ray to where it enters the shape; a ray starting inside does not hit
@@ -118,16 +142,17 @@ namespace UnityEngine
                 t = -b - Mathf.Sqrt(disc);
                 return true;
             }
-            Vector3 min = center - half, max = center + half;
+            o = Local(o);
+            d = Quaternion.Inverse(rot) * d;
             float tNear = float.NegativeInfinity, tFar = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
                 if (Mathf.Abs(d[i]) < 1e-8f)
                 {
-                    if (o[i] < min[i] || o[i] > max[i]) return false;
+                    if (o[i] < -half[i] || o[i] > half[i]) return false;
                     continue;
                 }
-                float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
+                float t1 = (-half[i] - o[i]) / d[i], t2 = (half[i] - o[i]) / d[i];
                 if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
                 if (t1 > tNear) tNear = t1;
                 if (t2 < tFar) tFar = t2;
