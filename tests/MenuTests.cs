@@ -58,15 +58,19 @@ public class MenuTests
 
 		Do(r, "click Button-Player2", "click Button-ReName", "type Zed", "click Button-NameOK");
 		Assert.Equal("Zed", PlayerPrefs.GetString("Player2_UserName"));
-		Do(r, "click Button-Player2", "click Button-LoadUser");
+		PlayerPrefs.SetInt("Player1_EP", 320);
+		Do(r, "click Button-Player2", "click Button-LoadUser", "click Button-Shop", "wait 2.5", "click Button-Back", "wait 2.5");
 		Assert.Equal("Player2", DataDictionary.gameKey);
 		Assert.Equal("Player2", PlayerPrefs.GetString("Game_Key"));
+		Assert.Equal(320, PlayerPrefs.GetInt("Player1_EP"));
 
 		Do(r, "click Button-User", "click Button-Player1", "click Button-DeleteUser", "click Button-DeleteOK");
 		Assert.False(PlayerPrefs.HasKey("Game1_Key"));
 		Assert.False(PlayerPrefs.HasKey("Player1_UserName"));
 		Assert.Equal("Zed", PlayerPrefs.GetString("Player2_UserName"));
 		Assert.Equal(new[] { "", "Zed" }, UIMain.userNames);
+		Do(r, "click Button-User", "click Button-NewUser", "type Carol", "click Button-NameOK");
+		Assert.Equal("Carol", PlayerPrefs.GetString(PlayerPrefs.GetString("Game1_Key") + "_UserName"));
 	}
 
 	[Fact]
@@ -79,10 +83,17 @@ public class MenuTests
 		Assert.Equal(2, r.Lines.Count(l => l == "[scene MainMenu]"));
 		Assert.True(MainMenu.isRun);
 
-		Do(r, "click Button-Option", "wait 1", "tap 352 170", "tap 577 240");
+		Do(r, "click Button-Option", "wait 1");
+		Assert.False(W("Button-Language-zh").Visible);
+		Do(r, "tap 352 170", "tap 577 240");
 		Assert.Equal(0.25f, PlayerPrefs.GetFloat("Music_Volume"), 3);
 		Assert.Equal(1f, PlayerPrefs.GetFloat("Sound_Volume"), 3);
 		Assert.Equal(0.25f, (Sounds.music.GetComponent(typeof(AudioSource)) as AudioSource).volume, 3);
+		// after a reload the options show the current language and the knobs at the stored volumes
+		Do(r, "click Button-CloseOption", "wait 1", "click Button-Option", "wait 1", "click Button-Language-en", "wait 1.5",
+			"click Button-Option", "wait 1");
+		Assert.True(W("Button-Language-zh").Visible);
+		Assert.Equal(352f, W("MusicSlider-Knob").Location.x, 1);
 	}
 
 	[Fact]
@@ -181,7 +192,10 @@ public class MenuTests
 	[Fact]
 	public void Job7_StoreSellsForEPRefusesWhenShortAndBillingChangesNothing()
 	{
-		Runner r = Run("MainMenu_Store", "Player1_EP", 150, "Player1_Prop1", 3);
+		Runner r = Run("MainMenu_Store", "Player1_EP", 650, "Player1_Prop1", 3);
+		Do(r, "click Button-BuyProp4");
+		Assert.Equal(150, PlayerPrefs.GetInt("Player1_EP"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Player1_Medal"));
 		Do(r, "click Button-BuyProp1");
 		Assert.Equal(50, PlayerPrefs.GetInt("Player1_EP"));
 		Assert.Equal(4, PlayerPrefs.GetInt("Player1_Prop1"));
@@ -191,8 +205,9 @@ public class MenuTests
 
 		string before = string.Join(";", PlayerPrefs.All.Select(kv => kv.Key + "=" + kv.Value));
 		Do(r, "click Button-Pack2", "click Button-Pack3", "drag 200 450 200 50", "wait 1", "drag 200 450 200 50", "wait 1",
-			"click Button-Pack5", "click Button-Pack7", "click Button-EP2", "click Button-PayEP", "wait 0.2");
+			"click Button-Pack5", "click Button-Pack7", "click Button-Pack8", "click Button-EP2", "click Button-PayEP", "wait 0.2");
 		Assert.True(Logged(r, "UIStory.PayResult(\"2\")"));
+		Assert.True(Logged(r, "Button-Pack8.BuyProp8Complete(\"2\")"));
 		Assert.True(MainMenu.isRun);
 		Assert.Equal(before, string.Join(";", PlayerPrefs.All.Select(kv => kv.Key + "=" + kv.Value)));
 	}
