@@ -371,8 +371,14 @@ public class BattleTests
 		Assert.StartsWith("debug: ver: 1.2(980)", Line(r, "debug"));
 		r.Exec("mouse 50 125");             // KillAll: each of the wave's 10 monsters pays once, whoever killed it
 		Assert.Equal(125 + 5 * 10, Gr.gameCtr.totalMoney);
-		r.Exec("mouse 50 25");              // Print the recorded points
-		Assert.Contains(r.Lines, l => l.StartsWith("new Vector3( "));
+		r.Exec("mouse 50 25");              // Print the recorded points; the click itself records z = 4.3
+		r.Exec("mouse 50 25");
+		Assert.Contains(r.Lines, l => l.Contains(" , 4.30f ),"));
+		r.Exec("click Button-Option");
+		r.Exec("click Button-Restart");
+		r.Exec("wait 3");
+		Assert.Equal(new[] { 1, 3 }, GameInit.heros);
+		hero = Build(r, 1);
 		r.Exec("mouse 150 200");            // Lose
 		r.Exec("wait 4");
 		Assert.Contains("over: defeat", Line(r, "battle"));

@@ -137,6 +137,7 @@ public class MenuTests
 		Assert.Equal(1f, Time.timeScale);
 		Do(r, "key Escape", "click Button-QuitOK");
 		Assert.True(r.Quit);
+		Assert.Equal(1, PlayerPrefs.GetInt("Player1_Normal_HasSave"));     // the engine's OnApplicationQuit saved it
 	}
 
 	[Fact]
