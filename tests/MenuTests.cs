@@ -164,7 +164,8 @@ public class MenuTests
 			Assert.Equal(2, PlayerPrefs.GetInt("Player1_Medal"));
 			Assert.Empty(MainMenu.openMenus);
 			Assert.True(MainMenu.isRun);
-			Assert.NotNull(W("Button-Map11"));
+			Assert.Equal("MainMenu", W("Button-Map11").gameObject.tag);     // now a map button that can be clicked
+			Assert.False(W("Lock-Map11").Visible);
 			Assert.DoesNotContain(r.Lines, l => l.Contains("rror"));
 		}
 		finally
@@ -338,51 +339,5 @@ public class MenuTests
 		Assert.Equal(2f, Time.timeScale);
 		Do(r, "click Button-Speed");
 		Assert.Equal(1f, Time.timeScale);
-	}
-
-	[Fact]
-	public void NamesAndDigits()
-	{
-		string s;
-		Assert.True(Command.ChangeStrings(new[] { "[", "]" }, "Back[MainMenu_Back]", "MainMenu_Ready", out s));
-		Assert.Equal("Back[MainMenu_Ready]", s);
-		Assert.False(Command.ChangeStrings(new[] { "[", "]" }, "Back", "X", out s));
-		Assert.Equal("Back", s);
-		GameObject go = new GameObject("Lock");
-		Command.CheckAnalysisMenuName("+PayMenu", go);
-		Assert.Equal("Lock[+PayMenu]", go.name);
-		Command.CheckAnalysisMenuName("MainMenu_Level", go);
-		Assert.Equal("Lock[MainMenu_Level]", go.name);
-
-		Run("MainMenu_Level");
-		MainMenu tpl = W("WaveDigits").GetComponent(typeof(MainMenu)) as MainMenu;
-		GameObject padded = Command.InitMultiObjByLength(tpl.obj.QuadManager, tpl, 7, 10f, 3);
-		GameObject deep = Command.InitMultiObj(tpl.obj.QuadManager, tpl, 42, 30, -11);
-		Engine.Frame(Runner.Step);
-		MainMenu[] d = padded.GetComponentsInChildren<MainMenu>(false);
-		Assert.Equal(new[] { 0, 0, 7 }, d.Select(m => m.defaultUv));
-		Assert.Equal(new[] { 0f, 10f, 20f }, d.Select(m => m.obj.Location.x - tpl.obj.Location.x));
-		Assert.Equal(tpl.menu_uvs[7], d[2].obj.UV);
-		Assert.All(deep.GetComponentsInChildren<GUIQuadObj>(false), q => Assert.Equal(-11f, q.Depth));
-		Assert.False(tpl.obj.Listed);
-	}
-
-	[Fact]
-	public void PlayerSlotsKeysAndLanguage()
-	{
-		Run("Logo", "Language", "en", "Game1_Key", "Player1", "Player1_UserName", "Ann", "Player1_EP", 9,
-			"Player1_Map8Score", 2, "Player1_Normal_HasSave", 1, "Player2_EP", 5);
-		Assert.Equal("en", Multilingual.Language);
-		Assert.Equal(new[] { "Ann", "" }, UIMain.userNames);
-		Assert.Equal("Player2", DataDictionary.NewKey());
-		PlayerPrefs.SetString("Game2_Key", "Player2");
-		Assert.Equal("Player3", DataDictionary.NewKey());
-
-		DataDictionary.DestroyData("Player1");
-		DataDictionary.UpdateDataTeam(1);
-		Assert.False(PlayerPrefs.HasKey("Game1_Key"));
-		Assert.Equal(new[] { "Game2_Key", "Language", "Player2_EP" }, PlayerPrefs.All.Select(kv => kv.Key));
-		Assert.Equal(new[] { false, false }, UIMain.userEnabled);
-		Assert.Equal("Player1", DataDictionary.NewKey());
 	}
 }

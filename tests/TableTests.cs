@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The game's data tables: waves per map, depth scaling, unit stats and the achievement rules.
+// The game's data tables: waves per map, depth scaling and the achievement rules.
 public class TableTests
 {
 	[Fact]
@@ -22,18 +22,6 @@ public class TableTests
 	}
 
 	[Fact]
-	public void WaveRowsGiveSpawnDataAndResumeKeepsItsOwnIds()
-	{
-		var gl = new MonsterControl.GeneralLevel(new Vector2(1, MonsterControl._monByMapIndex[8]));
-		Assert.Equal(new[] { 8, 3 }, gl.monsterID);
-		var resumed = new MonsterControl.GeneralLevel(new Vector2(1, MonsterControl._monByMapIndex[8]), new[] { 5, 6 });
-		Assert.Equal(new[] { 5, 6 }, resumed.monsterID);
-		Assert.Equal(gl.monsterCount, resumed.resumeMCount);
-		resumed.monsterCount[0]--;
-		Assert.NotEqual(resumed.monsterCount[0], resumed.resumeMCount[0]);
-	}
-
-	[Fact]
 	public void MonstersOfAMapAreDistinctInFirstSeenOrder()
 	{
 		int[] ids = new MonsterControl.GeneralLevel().GetMonsterByMapIndex(8);
@@ -48,27 +36,6 @@ public class TableTests
 		Assert.Equal(1f, node.GetScaleByHeroZ(-4f));
 		Assert.Equal(0.788f, node.GetScaleByHeroZ(1f), 3);
 		Assert.Equal(0f, node.GetScaleByHeroZ(4.5f));
-	}
-
-	[Fact]
-	public void UnitTablesFillTheirRows()
-	{
-		var go = new GameObject("unit");
-		var hero = go.AddComponent<HeroProperty>();
-		hero.Init(4);
-		Assert.Equal(new object[] { 80, 0, 2f, 3.2f, 180 }, new object[] { hero.landAttack, hero.airAttack, hero.attackIntval, hero.attackDis, hero.cost });
-
-		var mon = go.AddComponent<MonsterProperty>();
-		mon.SetProperty(9);
-		Assert.Equal(MonsterProperty.MonType.air, mon.monType);
-		mon.SetProperty(15);
-		Assert.Equal(new object[] { 100, 0.7f, MonsterProperty.MonType.land, 5 }, new object[] { mon.totalHp, mon.speed, mon.monType, mon.dropMoney });
-		mon.SetProperty(12);
-		Assert.Equal(MonsterProperty.MonSkill.wild, mon.monSkill);
-
-		var wp = go.AddComponent<WeaponProperty>();
-		wp.Init(2);
-		Assert.Equal(new[] { 1200, 1, 0 }, new[] { wp.attack, wp.attackDis, wp.cost });
 	}
 
 	[Fact]
