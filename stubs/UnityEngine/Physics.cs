@@ -77,36 +77,48 @@ namespace UnityEngine
     {
         public bool sphere;
         public Vector3 center, half;
-        public Quaternion rot;
+        public Vector3 right, up, forward;   // the box's own axes in the world
         public float radius;
 
         public static Shape Of(Collider c)
         {
-            Shape s = new Shape { sphere = c.IsSphere, center = c.transform.position, rot = c.transform.rotation };
+            Shape s = new Shape { sphere = c.IsSphere, center = c.transform.position };
             if (s.sphere) s.radius = c.Radius;
-            else s.half = c.HalfSize;
+            else
+            {
+                Quaternion rot = c.transform.rotation;
+                s.half = c.HalfSize;
+                s.right = rot * Vector3.right;
+                s.up = rot * Vector3.up;
+                s.forward = rot * Vector3.forward;
+            }
             return s;
         }
 
-        // a world point in the box's own axes, relative to its center
-        Vector3 Local(Vector3 p) { return Quaternion.Inverse(rot) * (p - center); }
+        // a world direction (or a point less the center) in the box's own axes
+        Vector3 Local(Vector3 v) { return new Vector3(Vector3.Dot(v, right), Vector3.Dot(v, up), Vector3.Dot(v, forward)); }
 
         public bool TouchesSphere(Vector3 p, float r)
         {
             if (sphere) return (p - center).sqrMagnitude <= (r + radius) * (r + radius);
-            Vector3 l = Local(p);
+            Vector3 l = Local(p - center);
             Vector3 q = new Vector3(Mathf.Clamp(l.x, -half.x, half.x), Mathf.Clamp(l.y, -half.y, half.y), Mathf.Clamp(l.z, -half.z, half.z));
             return (l - q).sqrMagnitude <= r * r;
         }
 
-        Vector3 Axis(int i) { return rot * (i == 0 ? Vector3.right : i == 1 ? Vector3.up : Vector3.forward); }
+        Vector3 Axis(int i) { return i == 0 ? right : i == 1 ? up : forward; }
 
         // the box's half length along a direction
         float Reach(Vector3 dir)
         {
-            float r = 0f;
-            for (int i = 0; i < 3; i++) r += half[i] * Mathf.Abs(Vector3.Dot(Axis(i), dir));
-            return r;
+            Vector3 l = Local(dir);
+            return half.x * Mathf.Abs(l.x) + half.y * Mathf.Abs(l.y) + half.z * Mathf.Abs(l.z);
+        }
+
+        // true when the boxes' projections on axis a do not meet (d: from this center to o's)
+        bool Apart(Shape o, Vector3 d, Vector3 a)
+        {
+            return a.sqrMagnitude > 1e-8f && Mathf.Abs(Vector3.Dot(d, a)) > Reach(a) + o.Reach(a) + 1e-5f;
         }
 
         public bool Overlaps(Shape o)
@@ -114,16 +126,13 @@ namespace UnityEngine
             if (sphere) return o.TouchesSphere(center, radius);
             if (o.sphere) return TouchesSphere(o.center, o.radius);
             // two boxes: apart when some face axis, or a cross of an edge of each, separates them
-            List<Vector3> axes = new List<Vector3>();
+            Vector3 d = o.center - center;
             for (int i = 0; i < 3; i++)
             {
-                axes.Add(Axis(i));
-                axes.Add(o.Axis(i));
-                for (int j = 0; j < 3; j++) axes.Add(Vector3.Cross(Axis(i), o.Axis(j)));
+                if (Apart(o, d, Axis(i)) || Apart(o, d, o.Axis(i))) return false;
+                for (int j = 0; j < 3; j++)
+                    if (Apart(o, d, Vector3.Cross(Axis(i), o.Axis(j)))) return false;
             }
-            Vector3 d = o.center - center;
-            foreach (Vector3 a in axes)
-                if (a.sqrMagnitude > 1e-8f && Mathf.Abs(Vector3.Dot(d, a)) > Reach(a) + o.Reach(a) + 1e-5f) return false;
             return true;
         }
 
@@ -142,8 +151,8 @@ namespace UnityEngine
                 t = -b - Mathf.Sqrt(disc);
                 return true;
             }
-            o = Local(o);
-            d = Quaternion.Inverse(rot) * d;
+            o = Local(o - center);
+            d = Local(d);
             float tNear = float.NegativeInfinity, tFar = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
