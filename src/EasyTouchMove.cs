@@ -72,7 +72,7 @@ public class EasyTouchMove : MonoBehaviour {
 			moveDis = GetMoveDis(moveDis);
 			
 			if(moveDis == Vector2.zero || isNewTouch)
-			    yield break;
+			    break;
 			
 			foreach(GUIQuadObj temp in pageMenus)
 			{
@@ -93,12 +93,12 @@ public class EasyTouchMove : MonoBehaviour {
 		// headPosition[1]; an overshooting move is replaced by the offset to the limit.
 		if(headObjs[0].Location.x + moveDis.x > headPosition[0].x || headObjs[0].Location.y - moveDis.y > headPosition[0].y)
 		{
-			moveDis = new Vector2(headObjs[0].Location.x - headPosition[0].x, headObjs[0].Location.y - headPosition[0].y);
+			moveDis = new Vector2(headPosition[0].x - headObjs[0].Location.x, headObjs[0].Location.y - headPosition[0].y);
 		}
 		
 		if(headObjs[1].Location.x + moveDis.x < headPosition[1].x || headObjs[1].Location.y - moveDis.y < headPosition[1].y)
 		{
-			moveDis = new Vector2(headObjs[1].Location.x - headPosition[1].x, headObjs[1].Location.y - headPosition[1].y);
+			moveDis = new Vector2(headPosition[1].x - headObjs[1].Location.x, headObjs[1].Location.y - headPosition[1].y);
 		}
 		
 		return moveDis;
@@ -108,12 +108,12 @@ public class EasyTouchMove : MonoBehaviour {
 	{
 		if(headObjs[0].Location.x + moveDis.x > headPosition[0].x || headObjs[0].Location.y - moveDis.y > headPosition[0].y)
 		{
-			moveDis = new Vector2(headObjs[0].Location.x - headPosition[0].x, headObjs[0].Location.y - headPosition[0].y);
+			moveDis = new Vector2(headPosition[0].x - headObjs[0].Location.x, headObjs[0].Location.y - headPosition[0].y);
 		}
 		
 		if(headObjs[1].Location.x + moveDis.x < headPosition[1].x || headObjs[1].Location.y - moveDis.y < headPosition[1].y)
 		{
-			moveDis = new Vector2(headObjs[1].Location.x - headPosition[1].x, headObjs[1].Location.y - headPosition[1].y);
+			moveDis = new Vector2(headPosition[1].x - headObjs[1].Location.x, headObjs[1].Location.y - headPosition[1].y);
 		}
 		
 		return moveDis;

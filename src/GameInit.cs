@@ -53,7 +53,7 @@ public class GameInit : MonoBehaviour {
         gr.uiGame.Init();
         //UI----
 
-        gr.bgMusic.clip = Resources.Load("Sound/Map1", typeof(AudioClip)) as AudioClip;
+        gr.bgMusic.clip = Resources.Load("Sound/Map" + GameControl.mapIndex, typeof(AudioClip)) as AudioClip;
 
 
 

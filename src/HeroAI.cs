@@ -125,8 +125,8 @@ public class HeroAI : MonoBehaviour {
 			int monIndex = int.Parse(tarMonster.name);
 			if(gr.monstersAI[monIndex] && gr.monstersAI[monIndex].thisTransform) {
 				AttackTowards(gr.monstersAI[monIndex].thisTransform);
+				gr.monstersAI[monIndex].GetHurt(this);
 			}
-			gr.monstersAI[monIndex].GetHurt(this);
 			yield return new WaitForSeconds(heroPro.attackIntval);
 			if(!tarMonster) {
 				UpdateState();

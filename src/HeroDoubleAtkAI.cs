@@ -17,8 +17,8 @@ public class HeroDoubleAtkAI: HeroAI {
 			if(gr.monstersAI[monIndex] 
 				&&gr.monstersAI[monIndex].thisTransform) {
 				AttackTowards(gr.monstersAI[monIndex].thisTransform);
+				StartCoroutine(CastDoubleAttack(monIndex));
 			}
-			StartCoroutine(CastDoubleAttack(monIndex));
 			yield return new WaitForSeconds(heroPro.attackIntval);
 			if(!tarMonster) {
 				UpdateState();

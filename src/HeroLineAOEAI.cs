@@ -20,9 +20,9 @@ public class HeroLineAOEAI: HeroAI {
 			if(gr.monstersAI[monIndex] 
 				&&gr.monstersAI[monIndex].thisTransform) {
 				AttackTowards(gr.monstersAI[monIndex].thisTransform);
+				gr.monstersAI[monIndex].GetHurt(this);
+				StartCoroutine(BombAOE(monIndex));
 			}
-			gr.monstersAI[monIndex].GetHurt(this);
-			StartCoroutine(BombAOE(monIndex));
 			yield return new WaitForSeconds(heroPro.attackIntval);
 			if(!tarMonster) {
 				UpdateState();

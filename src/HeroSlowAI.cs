@@ -38,9 +38,12 @@ public class HeroSlowAI: HeroAI {
 			}
 			if(!gotTar) {
 				int monIndex = int.Parse(monsters[0].name);
-				AttackTowards(gr.monstersAI[monIndex].thisTransform);
-				gr.monstersAI[monIndex].GetSlowDown(heroPro.heroSkillParamList[0],
-						heroPro.heroSkillParamList[1]);
+				if(gr.monstersAI[monIndex] 
+				&&gr.monstersAI[monIndex].thisTransform) {
+					AttackTowards(gr.monstersAI[monIndex].thisTransform);
+					gr.monstersAI[monIndex].GetSlowDown(heroPro.heroSkillParamList[0],
+							heroPro.heroSkillParamList[1]);
+				}
 			}
 			
 			yield return new WaitForSeconds(heroPro.attackIntval);

@@ -631,7 +631,7 @@ public class MonsterAI : MonoBehaviour {
 	/// </summary>
 	public void GetTrapped(float temp,float sltime){
 		if(mp.hp>0 && sltime>0){
-			if(slowDownEffect==null && gr!=null){
+			if(trappedEffect==null && gr!=null){
 				trappedEffect=gr.effectCtr.CreateTrappedEffect(out trappedTr);
 				trappedEffect.Hide(false);
 				trappedEffect.StopAnim();
@@ -737,7 +737,7 @@ public class MonsterAI : MonoBehaviour {
 				break;
 				case MonsterProperty.MonSkill.wild:
 					if((float)mp.hp/(float)mp.totalHp<=hpPer)
-						StartCoroutine(GetWild(eTime));
+						StartCoroutine(GetWild(1.5f));
 				break;
 			}
 		}

@@ -1666,7 +1666,7 @@ public class MonsterControl : MonoBehaviour {
 			
 			// Not awaited, so gameStatus is set while the pending monsters are still being
 			// spawned.
-			StartCoroutine(SpawnMonstersFromData(monsterCount,0,monsterIDs));
+			StartCoroutine(SpawnMonstersFromData(monsterCount,int.Parse(tmpStr[2]),monsterIDs));
 		}
 		
 		GameControl.gameStatus = 1;

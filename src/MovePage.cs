@@ -131,8 +131,8 @@ public class MovePage : MonoBehaviour {
 			
 			index[i] = i;
 			amtObjs[i].StopAnimation();
-			ResetSize(amtObjs[i], operationTar);
 			amtObjs[i].Location = amtObjs[i].InitLocation;
+			ResetSize(amtObjs[i], operationTar);
 			
 			if(videBool)
 				amtObjs[i].Visible = false;

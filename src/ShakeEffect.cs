@@ -11,6 +11,8 @@ public class ShakeEffect : MonoBehaviour
 	
 	public float randomZ = 10;
 	
+	float originRandomZ;
+	
 	public float num = 0.05f;
 	
 	// Use this for initialization
@@ -19,6 +21,7 @@ public class ShakeEffect : MonoBehaviour
 		thisT = thisT ? thisT : GetComponent(typeof(GUIQuadObj)) as GUIQuadObj;
 		
 		originEuler = thisT.Rotation;	
+		originRandomZ = randomZ;
 	}
 	
 	/// <summary>
@@ -39,8 +42,8 @@ public class ShakeEffect : MonoBehaviour
         // The integer Range gives whole degrees from -5 to 4 on y; z uses a float range.
         Vector3 originalPos = new Vector3(0, Random.Range(-5,5), Random.Range(-randomZ,randomZ));  
         thisT.Rotation = originalPos;  
-		// Each shake leaves 95% of the swing with num 0.05; randomZ is never restored, so later
-		// shakes start smaller.
+		// Each tick leaves 95% of the swing with num 0.05; CancelShake restores it for the next
+		// shake.
 		this.randomZ -= this.randomZ * num;
     }
 	
@@ -51,5 +54,6 @@ public class ShakeEffect : MonoBehaviour
     {  
         CancelInvoke();  
         thisT.Rotation = originEuler;  
+        randomZ = originRandomZ;
     }  
 }

@@ -571,7 +571,7 @@ public class TouchBuild : MonoBehaviour
             case TouchBuild.BtnType.Remove:
                 if (TouchBuild.touchId != -1 && (TouchBuild.touchId == 0 || Input.touchCount == 1))
                 {
-                    if (TouchBuild.touchObj == this.obj && !TouchBuild.wTarget)
+                    if (TouchBuild.touchObj == this.obj && !TouchBuild.rTarget)
                     {
                         TouchBuild.buildType = 1;
                         this.EnableRemove(true);
@@ -771,10 +771,13 @@ public class TouchBuild : MonoBehaviour
             this.heroStandOn.HeroGetStun();
             this.heroStandOn.heroSprite.SetColor(Color.gray);
             yield return new WaitForSeconds(3f);
-            this.heroStandOn.enabled = true;
-            this.heroStandOn.heroSprite.PlayAnim(5);
-            this.heroStandOn.heroSprite.SetColor(Color.white);
-            this.heroStandOn.ToBeAttack();
+            if (this.heroStandOn != null)
+            {
+                this.heroStandOn.enabled = true;
+                this.heroStandOn.heroSprite.PlayAnim(5);
+                this.heroStandOn.heroSprite.SetColor(Color.white);
+                this.heroStandOn.ToBeAttack();
+            }
         }
 
         yield break;

@@ -113,8 +113,9 @@ public class UILevel : MonoBehaviour
     {
         int[] cost = { 1, 3, 5, 5 };
         Debug.Log("lockIndex:" + lockIndex + " levelIndex: " + index);
-        // Only the next locked map can be bought; medal is the cached count from UpdateGameMoney.
-        if (lockIndex == index && medal >= cost[index - 11])
+        // Only the next locked map can be bought, and only from map 11, the first with a price;
+        // medal is the cached count from UpdateGameMoney.
+        if (lockIndex == index && index >= 11 && medal >= cost[index - 11])
         {
             menuName = "+PayMenu";
             Command.UpdateMenusByXml(payLevelObj, cost[index - 11].ToString());

@@ -46,7 +46,7 @@ public class UIMain : MonoBehaviour {
 	public GUIQuadObj giftCloseButton;
 	public MainMenu[] giftTimeMM;
 	public bool readyForGift;
-	public int[] lastTime=new int[]{-1,-1,-1};
+	public int[] lastTime=new int[]{-1,-1,-1,-1,-1,-1};
 	public bool updateTime=true;
 	
 	private void Awake() {

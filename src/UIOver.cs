@@ -16,7 +16,8 @@ public class UIOver : MonoBehaviour {
 		yield return new WaitForSeconds(2);
 		isOver=true;
 		yield return new WaitForSeconds(3);
-		StartCoroutine(ToOtherScene());
+		if(isOver)
+			StartCoroutine(ToOtherScene());
 	}
 	
 	private void Update(){

@@ -433,6 +433,7 @@ public class UIReady : MonoBehaviour
             readyMenus[menuIndex].obj.Visible = false;
             readyHeros.Remove(menuHeros[menuIndex]);
             UpdateHeroButtons(menuHeros[menuIndex]);
+            print("移除英雄" + menuHeros[menuIndex] + " , 当前剩余英雄" + readyHeros.Count);
             menuHeros[menuIndex] = -1;
 
             if (readyHeros.Count == 0)
@@ -441,7 +442,6 @@ public class UIReady : MonoBehaviour
             }
 
             Sounds.GameSound[6].Play();
-            print("移除英雄" + menuHeros[menuIndex] + " , 当前剩余英雄" + readyHeros.Count);
         }
     }
 

@@ -16,7 +16,7 @@ public class WarTDNode : MonoBehaviour {
 	
 	// 30 groups of Z to offset hero
 	[System.NonSerialized]
-	public float[] NodeZbyIndex = new float[] {-3.55f,-2.96f,-2.35f,-1.86f,-1.36f,-0.93f,-0.52f,-1.45f,0.2f,0.52f,0.84f,1.1f,1.36f,1.61f,1.84f,2.06f,2.25f,2.45f,2.65f,2.8f,2.97f,3.13f,3.27f,3.42f,3.56f,3.67f,3.79f,3.9f,4.02f,4.13f,4.22f};
+	public float[] NodeZbyIndex = new float[] {-3.55f,-2.96f,-2.35f,-1.86f,-1.36f,-0.93f,-0.52f,-0.145f,0.2f,0.52f,0.84f,1.1f,1.36f,1.61f,1.84f,2.06f,2.25f,2.45f,2.65f,2.8f,2.97f,3.13f,3.27f,3.42f,3.56f,3.67f,3.79f,3.9f,4.02f,4.13f,4.22f};
 	[System.NonSerialized]
 	public float[] NodeScalebyIndex = new float[] {1f,0.98f,0.96f,0.94f,0.92f,0.9f,0.88f,0.86f,0.84f,0.82f,0.8f,0.78f,0.76f,0.74f,0.72f,0.7f,0.68f,0.66f,0.64f,0.62f,0.6f,0.58f,0.56f,0.54f,0.52f,0.5f,0.48f,0.46f, 0.44f,0.42f,0.4f};
 
@@ -391,9 +391,8 @@ public class WarTDNode : MonoBehaviour {
 		if(NodeZbyIndex[0] > heroZ)
 			return 1f;
 
-		// Only bands up to index 29 are searched, so a Z at or past 4.13 never matches and falls
-		// through to the 0 below.
-		for(int i = 1; i < 30; i++)
+		// Every band is searched; a Z at or past the last one (4.22) falls through to the 0 below.
+		for(int i = 1; i < NodeZbyIndex.Length; i++)
 		{			
 			// Takes the first band whose Z passes heroZ and blends between it and the band before
 			// it.

@@ -160,6 +160,16 @@ public class BattleTests
 		Assert.Equal(10000 - 80, m[0].mp.hp);
 		Assert.False(fish.canUseSkill);
 
+		// a slowed monster trapped: the trap shows its own effect
+		r = Battle(8, 3, 12);
+		Build(r, 1);
+		fish = (HeroFishmanAI)Build(r, 2, 100, "377 290");
+		m = Park(r, fish.thisT.position, 0.3f, 0.2f);
+		r.Exec("wait 1");
+		Assert.Equal(0.99f, m[0].mp.slowDownPer);
+		Assert.NotNull(m[0].slowDownEffect);
+		Assert.NotNull(m[0].trappedEffect);
+
 		// line blast: the target, then once more each monster on the line back to the hero
 		r = Battle(8, 9);
 		hero = Build(r, 1, 200);
@@ -325,7 +335,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void TheLastWaveOfMap14ResumesOnItsTwoPaths()
+	public void AWaveSavedWithNoMonsterAliveResumesFromTheSavedIndexAndOnItsPaths()
 	{
 		Runner r = new Runner(output: _ => { });
 		PlayerPrefs.SetInt("Player1_FirstPlay", 1);
@@ -341,6 +351,19 @@ public class BattleTests
 		MonsterAI[] m = Gr.monstersAI.Where(x => x != null && x.isGo).ToArray();
 		Assert.Equal(new[] { 11, 18 }, m.Select(x => x.monsterID).ToArray());
 		Assert.NotSame(m[0].af.Points, m[1].af.Points);
+
+		// pending monsters of a wave with none alive: from the saved index (1, slot 0 is never saved), after the pause
+		r = new Runner(output: _ => { });
+		PlayerPrefs.SetInt("Player1_FirstPlay", 1);
+		PlayerPrefs.SetString("Player1_Normal_GameData", "200|1|10|8|1|0");
+		PlayerPrefs.SetString("Player1_Normal_Spawn", "1,1;8,3;1");
+		PlayerPrefs.SetString("Player1_Normal_PickHeros", "1|");
+		GameControl.isResumed = true;
+		foreach (string c in new[] { "scene MainGame", "wait 1", "click Button-Run", "wait 2" })
+			r.Exec(c);
+		Assert.True(Gr.monstersAI[0] == null);
+		Assert.Equal(new[] { 8, 3 }, new[] { Gr.monstersAI[1].monsterID, Gr.monstersAI[2].monsterID });
+		Assert.False(Gr.monstersAI[1].isGo);
 	}
 
 	[Fact]

@@ -215,7 +215,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job8_VipCheckAnsweredUnpaidKeepsTheNonMemberLayout()
+	public void Job8_VipCheckAnsweredUnpaidKeepsTheNonMemberLayoutAndAMemberSeesTheGiftCountdown()
 	{
 		Runner r = Run(null, "Player1_isVIP", 1);
 		Do(r, "wait 0.3");
@@ -230,6 +230,12 @@ public class MenuTests
 		Assert.True(Logged(r, "BuyProp8Complete(\"2\")"));
 		Assert.False(UIMain.isVIP);
 		Assert.True(ui.boundObjs[17].Visible);
+
+		ui.VipCheckedOver("1");             // the test's own paid answer: a member's gift countdown on the panel
+		UIMain.getGiftTime = 3725;
+		Do(r, "click Button-VIP", "wait 0.1");
+		Assert.Equal(new[] { 5, 2, 1 }, ui.lastTime.Skip(3));
+		Assert.NotNull(ui.giftTimeObjs[5]);
 	}
 
 	[Fact]
@@ -249,6 +255,9 @@ public class MenuTests
 			Assert.Equal(mp.maxIndex, mp.imgIndex);
 			Do(r, "drag 417 240 437 240", "wait 0.5");
 			Assert.Equal(1, mp.imgIndex);
+			float[] alphas = mp.pageObjs.Select(p => p.Tint.a).ToArray();
+			Do(r, "drag 437 240 417 240", "wait 0.5", "click Button-HeroField");   // reopened after a swipe: each page back with its own look
+			Assert.Equal(alphas, mp.pageObjs.Select(p => p.Tint.a).ToArray());
 		}
 		finally
 		{

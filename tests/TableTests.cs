@@ -35,6 +35,7 @@ public class TableTests
 		var node = new GameObject("node").AddComponent<WarTDNode>();
 		Assert.Equal(1f, node.GetScaleByHeroZ(-4f));
 		Assert.Equal(0.788f, node.GetScaleByHeroZ(1f), 3);
+		Assert.Equal(0.404f, node.GetScaleByHeroZ(4.2f), 3);   // the last band
 		Assert.Equal(0f, node.GetScaleByHeroZ(4.5f));
 	}
 
