@@ -74,7 +74,7 @@ public class MonsterControl : MonoBehaviour {
         /// </summary>
         public int[] GetMonsterByMapIndex(int mapIndex)
         {
-            List<int> tMoms = new List<int>();
+            List<int> tMons = new List<int>();
 
             // The +1 skips row _monByMapIndex[mapIndex], which belongs to the previous map or is
             // the placeholder row 0.
@@ -83,11 +83,11 @@ public class MonsterControl : MonoBehaviour {
                 int[] tInt = monsterIDs[i];
                 for (int j = 0; j < tInt.Length; j++)
                 {
-                    if (!tMoms.Contains(tInt[j]))
-                        tMoms.Add(tInt[j]);
+                    if (!tMons.Contains(tInt[j]))
+                        tMons.Add(tInt[j]);
                 }
             }
-            return tMoms.ToArray();
+            return tMons.ToArray();
         }
         #endregion
 
@@ -825,8 +825,7 @@ public class MonsterControl : MonoBehaviour {
 		if (index < _monByMapIndex.Length)
 		{
 			// For example, index 10 gives 37 - 16 = 21 waves.
-			int tmpInt = _monByMapIndex[index+1]-_monByMapIndex[index];
-			return tmpInt;
+			return _monByMapIndex[index+1]-_monByMapIndex[index];
 		}else
 		{
 			return 0;
@@ -1011,17 +1010,17 @@ public class MonsterControl : MonoBehaviour {
 	/// Grows the banner at 4 units of scale per second until its x scale passes 1, which takes
 	/// about 0.25 s from zero. The banner is held for 2 s and then destroyed.
 	/// </summary>
-	private IEnumerator ShowLastWave(GameObject temp)
+	private IEnumerator ShowLastWave(GameObject banner)
 	{
-		Transform tempTf = temp.transform;
+		Transform bannerTf = banner.transform;
 		float speed = 4f;
-		while (tempTf.localScale.x <= 1f)
+		while (bannerTf.localScale.x <= 1f)
 		{
-			tempTf.localScale += (Vector3.one * speed) * Time.deltaTime;
+			bannerTf.localScale += (Vector3.one * speed) * Time.deltaTime;
 			yield return 0;
 		}
 		yield return new WaitForSeconds(2f);
-		Destroy(temp);
+		Destroy(banner);
 	}
 
 	/// <summary>
@@ -1137,10 +1136,10 @@ public class MonsterControl : MonoBehaviour {
             float tmpAllClearTime = 0;
             for (int j = 0; j < gl.monsterID.Length; j++)
             {
-                float ggg = gl.resumeMCount[j] * GeneralLevel.spawnDuraByID[gl.monsterID[j]];
-                if (tmpAllClearTime < ggg)
+                float releaseTime = gl.resumeMCount[j] * GeneralLevel.spawnDuraByID[gl.monsterID[j]];
+                if (tmpAllClearTime < releaseTime)
                 {
-                    tmpAllClearTime = ggg;
+                    tmpAllClearTime = releaseTime;
                     lastOne = j;
                 }
             }
@@ -1221,8 +1220,8 @@ public class MonsterControl : MonoBehaviour {
 		}
 		// Scale depends on depth (z), so the restored monster matches the size of monsters walking
 		// at that position.
-		float tp = gr.warTDNode.GetScaleByHeroZ(_go.transform.position.z);
-		_go.transform.localScale = new Vector3(tp,tp,tp);
+		float scale = gr.warTDNode.GetScaleByHeroZ(_go.transform.position.z);
+		_go.transform.localScale = new Vector3(scale,scale,scale);
 		
 		// Restores the sprite's facing. It is skipped when the monster has no separate sprite
 		// transform.
@@ -1402,10 +1401,10 @@ public class MonsterControl : MonoBehaviour {
             float tmpAllClearTime = 0;
             for (int j = 0; j < gl.monsterID.Length; j++)
             {
-                float ggg = gl.resumeMCount[j] * GeneralLevel.spawnDuraByID[gl.monsterID[j]];
-                if (tmpAllClearTime < ggg)
+                float releaseTime = gl.resumeMCount[j] * GeneralLevel.spawnDuraByID[gl.monsterID[j]];
+                if (tmpAllClearTime < releaseTime)
                 {
-                    tmpAllClearTime = ggg;
+                    tmpAllClearTime = releaseTime;
                     lastOne = j;
                 }
             }
@@ -1441,8 +1440,8 @@ public class MonsterControl : MonoBehaviour {
 	public string MonstersToStr(out int index)
 	{
 		index = 0;
-		string views = string.Empty;
-		List<int> tempInt = new List<int>();
+		string monstersInfo = string.Empty;
+		List<int> freeSlots = new List<int>();
 		for(int i = 1; i < gr.monstersAI.Length ; i++)
 		{
 			MonsterAI mai = gr.monstersAI[i];
@@ -1453,47 +1452,47 @@ public class MonsterControl : MonoBehaviour {
 			{
 				// Floats are written and read back with default culture formatting, so saving and
 				// loading must run under the same number format.
-				views += mai.thisTransform.position.x+","+mai.thisTransform.position.y+","+mai.thisTransform.position.z+"|";
+				monstersInfo += mai.thisTransform.position.x+","+mai.thisTransform.position.y+","+mai.thisTransform.position.z+"|";
 							
-				views += mai.monsterID+"|";
-				views += mai.mp.hp+"|";
-				views += (mai.usedSkill? "1":"0")+"|";
-				views += mai.escTime+"|";
-				views += mai.zsHpPer+"|";
-				views += mai.zsHp+"|";
-				views += mai.eTime+"|";
-				views += mai.hpPer+"|";
-				views += mai.mp.slowDownTime+"|";
-				views += mai.mp.slowDownPer+"|";
-				views += mai.usedSkillProcess+"|";
-				// Compacts saved slots. Indices of dead or absent monsters are queued in tempInt,
+				monstersInfo += mai.monsterID+"|";
+				monstersInfo += mai.mp.hp+"|";
+				monstersInfo += (mai.usedSkill? "1":"0")+"|";
+				monstersInfo += mai.escTime+"|";
+				monstersInfo += mai.zsHpPer+"|";
+				monstersInfo += mai.zsHp+"|";
+				monstersInfo += mai.eTime+"|";
+				monstersInfo += mai.hpPer+"|";
+				monstersInfo += mai.mp.slowDownTime+"|";
+				monstersInfo += mai.mp.slowDownPer+"|";
+				monstersInfo += mai.usedSkillProcess+"|";
+				// Compacts saved slots. Indices of dead or absent monsters are queued in freeSlots,
 				// and the next living monster takes the oldest queued slot. For example, if slot 1
 				// is empty and slot 2 is alive, the monster from slot 2 is saved with index 1. The
 				// last index written is returned through out so the spawn record can continue
 				// after it.
-				if(tempInt.Count > 0)
+				if(freeSlots.Count > 0)
 				{
-					if(index < tempInt[0])
+					if(index < freeSlots[0])
 					{
-						index = tempInt[0];
-						tempInt.RemoveAt(0);
+						index = freeSlots[0];
+						freeSlots.RemoveAt(0);
 					}
 				}else
 				{
 					index = i;
 				}
-				views += index+"|";
-				views += mai.af.Curpoint+"|";
-				views += mai.af.spriteTransform.eulerAngles.x+","+mai.af.spriteTransform.eulerAngles.y+","+mai.af.spriteTransform.eulerAngles.z+"|";
-				views += mai.runInLine+";";
+				monstersInfo += index+"|";
+				monstersInfo += mai.af.Curpoint+"|";
+				monstersInfo += mai.af.spriteTransform.eulerAngles.x+","+mai.af.spriteTransform.eulerAngles.y+","+mai.af.spriteTransform.eulerAngles.z+"|";
+				monstersInfo += mai.runInLine+";";
 			}else
 			{
-				tempInt.Add(i);
+				freeSlots.Add(i);
 			}
 			
 		}
 		
-		return views;
+		return monstersInfo;
 	}
 	/// <summary>
 	/// Format is "pending counts;monster ids;next index", for example "0,3,4;2,6,8;7". The result
@@ -1534,21 +1533,17 @@ public class MonsterControl : MonoBehaviour {
 	{
 		string spawnInfo = PlayerPrefs.GetString(DataDictionary.gameKey+"_"+GameControl.GetStringKeyByMode()+"_Spawn");
 		PlayerPrefs.DeleteKey(DataDictionary.gameKey+"_"+GameControl.GetStringKeyByMode()+"_Spawn");
-		string[] spawnInfos = spawnInfo.Split(';');
-		
-		return spawnInfos;
+		return spawnInfo.Split(';');
 	}
 	public string[] ResolveMonstersInfo()
 	{		
-		string[] monstersInfos =null;
 		string monstersInfo = PlayerPrefs.GetString(DataDictionary.gameKey+"_"+GameControl.GetStringKeyByMode()+"_Monsters");		
 		PlayerPrefs.DeleteKey(DataDictionary.gameKey+"_"+GameControl.GetStringKeyByMode()+"_Monsters");
 		// Returns null when no monsters were saved. ResumeMonsters then restores only the pending
 		// spawn counts.
 		if(monstersInfo != null && monstersInfo != string.Empty)
 		{
-			monstersInfos = monstersInfo.Split(';');
-			return monstersInfos;
+			return monstersInfo.Split(';');
 		}
 		return null;
 	}
@@ -1568,22 +1563,22 @@ public class MonsterControl : MonoBehaviour {
 		{
 			int runInLine = 0;
 			
-			string[] tmpStr = ResolveSpawn();
+			string[] spawnInfos = ResolveSpawn();
 			
-			string[] tempResumeCount = tmpStr[0].Split(',');
+			string[] tempResumeCount = spawnInfos[0].Split(',');
 			int[] monsterCount = new int[tempResumeCount.Length];
 			for(int j = 0 ;j < monsterCount.Length;j++)
 			{
 				monsterCount[j] = int.Parse(tempResumeCount[j]);
 			}
 			
-			string[] tempMonsterID = tmpStr[1].Split(',');
+			string[] tempMonsterID = spawnInfos[1].Split(',');
 			int[] monsterIDs = new int[tempMonsterID.Length];
 			for(int j = 0 ;j < monsterIDs.Length;j++)
 			{
 				monsterIDs[j] = int.Parse(tempMonsterID[j]);
 			}
-			int nowIndex = int.Parse(tmpStr[2]);
+			int nowIndex = int.Parse(spawnInfos[2]);
 			
 			// The wave and its materials must be set up before saved monsters are recreated,
 			// because SpawnMonsterFromData looks up sprite managers in gl.
@@ -1610,8 +1605,7 @@ public class MonsterControl : MonoBehaviour {
 				float slowDownPer = float.Parse(monsterInfo[10]);
 				int usedSkillProcess = int.Parse(monsterInfo[11]);			
 				int index = int.Parse(monsterInfo[12]);
-				string tpCurpoint = monsterInfo[13];
-				int curpoint = int.Parse(tpCurpoint);
+				int curpoint = int.Parse(monsterInfo[13]);
 				tempV3 = monsterInfo[14].Split(',');
 				
 				// A record without the 16th field keeps the runInLine value of the previous
@@ -1647,16 +1641,16 @@ public class MonsterControl : MonoBehaviour {
 		{
 			
 			
-			string[] tmpStr = ResolveSpawn();
+			string[] spawnInfos = ResolveSpawn();
 			
-			string[] tempResumeCount = tmpStr[0].Split(',');
+			string[] tempResumeCount = spawnInfos[0].Split(',');
 			int[] monsterCount = new int[tempResumeCount.Length];
 			for(int j = 0 ;j < monsterCount.Length;j++)
 			{
 				monsterCount[j] = int.Parse(tempResumeCount[j]);
 			}
 			
-			string[] tempMonsterID = tmpStr[1].Split(',');
+			string[] tempMonsterID = spawnInfos[1].Split(',');
 			int[] monsterIDs = new int[tempMonsterID.Length];
 			for(int j = 0 ;j < monsterIDs.Length;j++)
 			{
@@ -1666,7 +1660,7 @@ public class MonsterControl : MonoBehaviour {
 			
 			// Not awaited, so gameStatus is set while the pending monsters are still being
 			// spawned.
-			StartCoroutine(SpawnMonstersFromData(monsterCount,int.Parse(tmpStr[2]),monsterIDs));
+			StartCoroutine(SpawnMonstersFromData(monsterCount,int.Parse(spawnInfos[2]),monsterIDs));
 		}
 		
 		GameControl.gameStatus = 1;

@@ -160,7 +160,7 @@ public class MonsterProperty : MonoBehaviour {
 		speed = monSpeed[id];
 		
 		// Converts the bool table to the enum: true becomes air (1) and false becomes land (0).
-		monType = (MonType)((monTypes[id] == true)? 1 : 0);
+		monType = monTypes[id] ? MonType.air : MonType.land;
 		
 		dropMoney = monDropMoney[id];
 		
