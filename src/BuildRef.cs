@@ -46,11 +46,11 @@ public class BuildRef : MonoBehaviour {
 	public void ResumeHeroBuild(int id) {
 		HeroAI hero = gr.heroCtr.SpawnHero(id);
 		hero.thisT.position = transform.position;
-		float a = gr.warTDNode.GetScaleByHeroZ(hero.thisT.position.z);
-		hero.thisT.localScale = new Vector3(a, a, a);
-		hero.road.thisT.localPosition -= new Vector3(0f, 0f, a * WarTDNode.cHeroRangeOffsetZRate * hero.heroPro.attackDis);
-		a *= hero.heroPro.attackDis * WarTDNode.cRangeByRate;
-		hero.road.thisT.localScale = new Vector3(a, a, 0.05f);
+		float scale = gr.warTDNode.GetScaleByHeroZ(hero.thisT.position.z);
+		hero.thisT.localScale = new Vector3(scale, scale, scale);
+		hero.road.thisT.localPosition -= new Vector3(0f, 0f, scale * WarTDNode.cHeroRangeOffsetZRate * hero.heroPro.attackDis);
+		scale *= hero.heroPro.attackDis * WarTDNode.cRangeByRate;
+		hero.road.thisT.localScale = new Vector3(scale, scale, 0.05f);
 		hero.built = true;
 		hero.shadowSprite.Hide(false);
 		hero.shadowT.parent = null;

@@ -10,11 +10,11 @@ public class HeroControl : MonoBehaviour {
 	/// This array is static, so it is shared across every HeroControl and lasts between scenes.
 	/// </summary>
 	public static int[] allowBuild=new int[5];
-	private Vector3 oiginalPos=new Vector3(-10,1,0);
+	private Vector3 originalPos=new Vector3(-10,1,0);
 	
 	public HeroAI SpawnHero(int id){
 		print(id);
-		GameObject heroObj=(GameObject)Instantiate(gr.heroPrfb[id],oiginalPos,Quaternion.identity);
+		GameObject heroObj=(GameObject)Instantiate(gr.heroPrfb[id],originalPos,Quaternion.identity);
 		HeroAI hero=(HeroAI)heroObj.GetComponent(typeof(HeroAI));
 		
 		hero.InitHero(id);
@@ -49,10 +49,10 @@ public class HeroControl : MonoBehaviour {
 	public void LoadHeroBuild(){
 		GameInit.heros.Clear();
 		
-		string[] heros=PlayerPrefs.GetString(DataDictionary.gameKey+"_"+GameControl.GetStringKeyByMode()+"_PickHeros").Split(new char[]{'|'});//If donot and this '|' the last element will be empty string.
+		string[] pickedIds=PlayerPrefs.GetString(DataDictionary.gameKey+"_"+GameControl.GetStringKeyByMode()+"_PickHeros").Split(new char[]{'|'});//If donot and this '|' the last element will be empty string.
 		// Length-1 skips the empty string after the trailing "|". int.Parse would throw on it.
-		for(int i=0;i < heros.Length-1;i++){
-			GameInit.heros.Add(int.Parse(heros[i]));
+		for(int i=0;i < pickedIds.Length-1;i++){
+			GameInit.heros.Add(int.Parse(pickedIds[i]));
 		}
 		
 		//Change the heroSprite texture

@@ -8,8 +8,6 @@ using System.Collections.Generic;
 public class HeroDoubleAtkAI: HeroAI {
 	public float cWaitForSecondAtk = 0.2f;	
 	
-	public HeroDoubleAtkAI() {}
-	
 	public override IEnumerator Attack(Collider monster){
 		tarMonster = monster;
 		while(tarMonster) {

@@ -6,8 +6,6 @@ public class HeroFishmanAI: HeroAI {
 	public float lastTrapTime = 0f;
 	public bool canUseSkill = true;
 	
-	public HeroFishmanAI() {}
-	
 	/// <summary>
 	/// Re-arm the trap once its cooldown has passed, before choosing between attack and wait.
 	/// </summary>
@@ -78,7 +76,7 @@ public class HeroFishmanAI: HeroAI {
 			}
 			// Angle from the -z axis in 45-degree steps, giving 0 to 4; e.g. 90 degrees picks
 			// animation 7.
-			int index = Mathf.RoundToInt(Vector3.Angle(new Vector3(0f, 0f, -1), dis) / 45f);
+			int index = Mathf.RoundToInt(Vector3.Angle(new Vector3(0f, 0f, -1), dis) / HeroProperty.cDegPerIdx);
 			heroSprite.StopAnim();
 			heroSprite.PlayAnim(index+5);
 			// The effect lands only after this delay, letting the cast animation play first.

@@ -11,8 +11,6 @@ public class HeroLineAOEAI: HeroAI {
 	private Vector3 bombRange = new Vector3(0.5f, 0.05f, 4f);
 	private float cAOEDura = 0.3f;
 	
-	public HeroLineAOEAI() {}
-	
 	public override IEnumerator Attack(Collider monster){
 		tarMonster = monster;
 		while(tarMonster) {

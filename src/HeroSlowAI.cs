@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 public class HeroSlowAI: HeroAI {
 
-	public HeroSlowAI() {}
-	
 	public override void ToBeAttack() {
 		heroState = HeroState.Attack;
 		GetMonsters();

@@ -54,24 +54,24 @@ public class MineRef : MonoBehaviour {
     }
 
     public void ResumeMineBuild() {
-        WeaponAI tempMineAI = gr.skillCtr.SpawnWeapon(2);
-        tempMineAI.thisT.position = transform.position;
-        tempMineAI.builtOnRef = this;
+        WeaponAI mine = gr.skillCtr.SpawnWeapon(2);
+        mine.thisT.position = transform.position;
+        mine.builtOnRef = this;
         // The spawned weapon sprite is hidden, so the spot's own sprite shows the placed mine.
-        tempMineAI.ps.Hide(true);
+        mine.ps.Hide(true);
         subPS.hideAtStart = false;
 
         subPS.Hide(false);
         PlaceMine();
-        float scaleNum = gr.warTDNode.GetScaleByHeroZ(tempMineAI.thisT.position.z);
-        tempMineAI.thisT.localScale = new Vector3(scaleNum, scaleNum, scaleNum);
+        float scaleNum = gr.warTDNode.GetScaleByHeroZ(mine.thisT.position.z);
+        mine.thisT.localScale = new Vector3(scaleNum, scaleNum, scaleNum);
         // Scales the trigger with depth and attack range, for example a scale of 1 and attackDis 2
         // gives a width of 16.8.
-        tempMineAI.CollisionT.localPosition -= new Vector3(0, 0, scaleNum * 0.1f*tempMineAI.wp.attackDis);
-        scaleNum *= tempMineAI.wp.attackDis * 8.4f;
-        tempMineAI.CollisionT.localScale = new Vector3(scaleNum, 0.05f, scaleNum);
-        tempMineAI.mineC.enabled = true;
-        tempMineAI.built = true;
+        mine.CollisionT.localPosition -= new Vector3(0, 0, scaleNum * WarTDNode.cHeroRangeOffsetZRate*mine.wp.attackDis);
+        scaleNum *= mine.wp.attackDis * WarTDNode.cRangeByRate;
+        mine.CollisionT.localScale = new Vector3(scaleNum, 0.05f, scaleNum);
+        mine.mineC.enabled = true;
+        mine.built = true;
         
     }
 }

@@ -135,13 +135,12 @@ public class MonsterAI : MonoBehaviour {
 			// draws on a different depth layer from the body sprite.
 			xlsTran[i].position=new Vector3(thisTransform.position.x+(i-midSz)*0.116f,thisTransform.position.y,thisTransform.position.z+1);
 			xlsTran[i].parent=xltran;
-			PackedSprite tpps=tp.GetComponent<PackedSprite>();
-			xls[i]=tpps;
+			xls[i]=tp.GetComponent<PackedSprite>();
 		}
 		xltran.localScale=Vector3.one;
 		// Runs every frame until the object is destroyed. The euler reset undoes any rotation
 		// inherited from the parent transform.
-		while(1>0){
+		while(true){
 			yield return 0;
 			lastShowBlood=mp.hp;
 			lastShowBloodTime=Time.time;
@@ -270,31 +269,31 @@ public class MonsterAI : MonoBehaviour {
 			Vector3[] totalP=new Vector3[2];
 			totalP[0]=gr.warTDNode.mapAirPoints[GameControl.mapIndex];
 			totalP[1]=new Vector3(gr.warTDNode.points[gr.warTDNode.points.Length-1].x,2.5f,gr.warTDNode.points[gr.warTDNode.points.Length-1].z);
-			Vector3 proces=totalP[1]-totalP[0];
-			float zsCos=Vector3.Angle(new Vector3(1,0,0),proces);
-			bool x=true;
-			if(proces.z>0){
-				if(zsCos>90){
-					x=true;
+			Vector3 flyDir=totalP[1]-totalP[0];
+			float angleFromX=Vector3.Angle(new Vector3(1,0,0),flyDir);
+			bool flip=true;
+			if(flyDir.z>0){
+				if(angleFromX>90){
+					flip=true;
 					af.pss[0].offset=new Vector3(0.2f,0,-1.9f);
 					af.pss[0].PlayAnim(1);
 				}else{
-					x=false;
+					flip=false;
 					af.pss[0].offset=new Vector3(-0.2f,0,-1.9f);
 					af.pss[0].PlayAnim(1);
 				}
 			}else{
-				if(zsCos>90){
-					x=true;
+				if(angleFromX>90){
+					flip=true;
 					af.pss[0].offset=new Vector3(-0.7f,0,-1.9f);
 					af.pss[0].PlayAnim(0);
 				}else{
-					x=false;
+					flip=false;
 					af.pss[0].offset=new Vector3(-0.2f,0,-1.9f);
 					af.pss[0].PlayAnim(0);
 				}
 			}
-			af.pss[0].transform.eulerAngles=x?new Vector3(0,0,180):Vector3.zero;
+			af.pss[0].transform.eulerAngles=flip?new Vector3(0,0,180):Vector3.zero;
 			
 			af.PathCompleteAndMoveToFirst(totalP);
 		}else{
@@ -315,35 +314,35 @@ public class MonsterAI : MonoBehaviour {
 			Vector3[] totalP=new Vector3[2];
 			totalP[0]=gr.warTDNode.mapAirPoints[GameControl.mapIndex];
 			totalP[1]=new Vector3(gr.warTDNode.points[gr.warTDNode.points.Length-1].x,2.5f,gr.warTDNode.points[gr.warTDNode.points.Length-1].z);
-			Vector3 proces=totalP[1]-totalP[0];
-			float zsCos=Vector3.Angle(new Vector3(1,0,0),proces);
-			bool x=true;
-			if(proces.z>0){
-				if(zsCos>90){
-					x=true;
+			Vector3 flyDir=totalP[1]-totalP[0];
+			float angleFromX=Vector3.Angle(new Vector3(1,0,0),flyDir);
+			bool flip=true;
+			if(flyDir.z>0){
+				if(angleFromX>90){
+					flip=true;
 					af.pss[0].offset=new Vector3(0.2f,0,-1.9f);
 					af.pss[0].defaultAnim=1;
 					af.pss[0].playAnimOnStart=true;
 				}else{
-					x=false;
+					flip=false;
 					af.pss[0].offset=new Vector3(-0.2f,0,-1.9f);
 					af.pss[0].defaultAnim=1;
 					af.pss[0].playAnimOnStart=true;
 				}
 			}else{
-				if(zsCos>90){
-					x=true;
+				if(angleFromX>90){
+					flip=true;
 					af.pss[0].offset=new Vector3(-0.7f,0,-1.9f);
 					af.pss[0].defaultAnim=0;
 					af.pss[0].playAnimOnStart=true;
 				}else{
-					x=false;
+					flip=false;
 					af.pss[0].offset=new Vector3(-0.2f,0,-1.9f);
 					af.pss[0].defaultAnim=0;
 					af.pss[0].playAnimOnStart=true;
 				}
 			}
-			af.pss[0].transform.eulerAngles=x?new Vector3(0,0,180):Vector3.zero;
+			af.pss[0].transform.eulerAngles=flip?new Vector3(0,0,180):Vector3.zero;
 			
 			af.PathComplete(totalP,curpoint);
 		}else{
@@ -598,7 +597,7 @@ public class MonsterAI : MonoBehaviour {
 	/// the duration while running. A stronger one also recomputes speed as
 	/// speed*(1-per)*(1+wildPer). For example, speed 2 with a 0.3 slow and no rage gives 1.4.
 	/// </summary>
-	public void GetSlowDown(float temp,float sltime){
+	public void GetSlowDown(float per,float sltime){
 		if(mp.hp>0 && sltime>0){
 			if(slowDownEffect==null && gr!=null){
 				slowDownEffect=gr.effectCtr.CreateSlowEffect(out slowDownTf);
@@ -608,17 +607,17 @@ public class MonsterAI : MonoBehaviour {
 				slowDownTf.parent=thisTransform;
 				CheckEffectPos(af.spriteTransform.eulerAngles.z>=90);
 			}
-			if(mp.slowDownPer<=temp){
+			if(mp.slowDownPer<=per){
 				if(mp.slowDownTime<=0){
 				af.pss[af.playMonsterIndex].SetColor(new Color(0.141f, 0.682f, 0.859f,1));
-					mp.slowDownPer=temp;
+					mp.slowDownPer=per;
 					mp.slowDownTime=sltime;
-					af.speed=mp.speed*(1-temp)*(1+mp.wildPer);
+					af.speed=mp.speed*(1-per)*(1+mp.wildPer);
 					StartCoroutine("SlowDown");
 				}else{
-					if(mp.slowDownPer<temp){
-						af.speed=mp.speed*(1-temp)*(1+mp.wildPer);
-						mp.slowDownPer=temp;
+					if(mp.slowDownPer<per){
+						af.speed=mp.speed*(1-per)*(1+mp.wildPer);
+						mp.slowDownPer=per;
 					}
 					mp.slowDownTime=sltime;
 				}
@@ -629,7 +628,7 @@ public class MonsterAI : MonoBehaviour {
 	/// Traps share slowDownPer and slowDownTime with slows, so a trap and a slow compete for the
 	/// same single slot.
 	/// </summary>
-	public void GetTrapped(float temp,float sltime){
+	public void GetTrapped(float per,float sltime){
 		if(mp.hp>0 && sltime>0){
 			if(trappedEffect==null && gr!=null){
 				trappedEffect=gr.effectCtr.CreateTrappedEffect(out trappedTr);
@@ -640,17 +639,17 @@ public class MonsterAI : MonoBehaviour {
 				trappedTr.parent=thisTransform;
 				CheckTrappedPos(af.spriteTransform.eulerAngles.z>=90);
 			}
-			if(mp.slowDownPer<=temp){
+			if(mp.slowDownPer<=per){
 				if(mp.slowDownTime<=0){
 				af.pss[af.playMonsterIndex].SetColor(new Color(0.4f, 0.4f, 0.4f,1));
-					mp.slowDownPer=temp;
+					mp.slowDownPer=per;
 					mp.slowDownTime=sltime;
-					af.speed=mp.speed*(1-temp)*(1+mp.wildPer);
+					af.speed=mp.speed*(1-per)*(1+mp.wildPer);
 					StartCoroutine("TrappedDown");
 				}else{
-					if(mp.slowDownPer<temp){
-						af.speed=mp.speed*(1-temp)*(1+mp.wildPer);
-						mp.slowDownPer=temp;
+					if(mp.slowDownPer<per){
+						af.speed=mp.speed*(1-per)*(1+mp.wildPer);
+						mp.slowDownPer=per;
 					}
 					mp.slowDownTime=sltime;
 				}
@@ -746,17 +745,17 @@ public class MonsterAI : MonoBehaviour {
 	/// usedSkillProcess 3 means a skill is running and 2 means it has finished. Re-applying rage
 	/// while it is active only resets the timer. The new percentage takes effect at the next tick.
 	/// </summary>
-	public void GetWild(float temp,float wtime){
+	public void GetWild(float per,float wtime){
 		usedSkillProcess=3;
 		if(mp.hp>0){
 			if(mp.wildTime>0)
 				mp.wildTime=wtime;
 			else{
 				mp.wildTime=wtime;
-				af.speed=mp.speed*(1+temp)*(1-mp.slowDownPer);
+				af.speed=mp.speed*(1+per)*(1-mp.slowDownPer);
 				StartCoroutine("Wild");
 			}
-			mp.wildPer=temp;
+			mp.wildPer=per;
 		}
 	}
 	IEnumerator Wild(){
@@ -794,26 +793,26 @@ public class MonsterAI : MonoBehaviour {
 		float reMovePer=Mathf.Sqrt(nextCur-af.moveMagnitude);
 		float movePer=1-reMovePer;
 		float moveLeng=mp.speed*escTime;
-		bool isVerySelf=true;
-		while(isVerySelf){ 
+		bool stillMoving=true;
+		while(stillMoving){ 
 			Vector3 mLength=af.Points[nextCur-1]-af.Points[nextCur];
 			mLength.y=0;
 			float jl=mLength.magnitude;
 			float tempLeng=jl*reMovePer;
 
 			if(tempLeng>=moveLeng){
-				isVerySelf=false;
-				float temp=moveLeng/jl;
+				stillMoving=false;
+				float leapShare=moveLeng/jl;
 				// The fraction along the current segment becomes the part already covered plus the
 				// leap share. The new position is lerped between the two path points.
-				float bili=temp+1-reMovePer;
+				float bili=leapShare+1-reMovePer;
 				thisTransform.position=Vector3.Lerp(af.Points[nextCur-1],af.Points[nextCur],bili);
 			}else{
 				moveLeng-=tempLeng;
 				reMovePer=1f;
 				nextCur++;
 				if(nextCur>=af.Points.Length){
-					isVerySelf=false;
+					stillMoving=false;
 					nextCur=af.Points.Length-1;
 					thisTransform.position=af.Points[nextCur];
 				}

@@ -20,7 +20,7 @@ public class TouchBuild : MonoBehaviour
 
     private GUIQuadObj obj;
 
-    public static GUIQuadObj touchObj = (GUIQuadObj)null;
+    public static GUIQuadObj touchObj = null;
 
     public static int buildId = 0;
 
@@ -312,11 +312,11 @@ public class TouchBuild : MonoBehaviour
         {
             return;
         }
-        Vector3 vector = this.gr.mainCam.ScreenToWorldPoint(new Vector3(iTouch.position.x, iTouch.position.y, 0f));
-        TouchBuild.target.thisT.position = new Vector3(vector.x, 6f, vector.z);
-        float a = this.gr.warTDNode.GetScaleByHeroZ(TouchBuild.target.thisT.position.z);
-        TouchBuild.target.thisT.localScale = new Vector3(a, a, a);
-        Ray ray = Camera.main.ScreenPointToRay((Vector3)iTouch.position);
+        Vector3 worldPos = this.gr.mainCam.ScreenToWorldPoint(new Vector3(iTouch.position.x, iTouch.position.y, 0f));
+        TouchBuild.target.thisT.position = new Vector3(worldPos.x, 6f, worldPos.z);
+        float scale = this.gr.warTDNode.GetScaleByHeroZ(TouchBuild.target.thisT.position.z);
+        TouchBuild.target.thisT.localScale = new Vector3(scale, scale, scale);
+        Ray ray = Camera.main.ScreenPointToRay(iTouch.position);
         RaycastHit raycastHit;
         if (TouchBuild.target && Physics.Raycast(ray, out raycastHit, 15f, 536870912))
         {
@@ -341,13 +341,13 @@ public class TouchBuild : MonoBehaviour
         {
             return;
         }
-        Vector3 vector = this.gr.mainCam.ScreenToWorldPoint(new Vector3(iTouch.position.x, iTouch.position.y + 40f, 0f));
-        TouchBuild.wTarget.thisT.position = new Vector3(vector.x, 6f, vector.z);
-        float a = this.gr.warTDNode.GetScaleByHeroZ(TouchBuild.wTarget.thisT.position.z);
-        TouchBuild.wTarget.thisT.localScale = new Vector3(a, a, a);
+        Vector3 worldPos = this.gr.mainCam.ScreenToWorldPoint(new Vector3(iTouch.position.x, iTouch.position.y + 40f, 0f));
+        TouchBuild.wTarget.thisT.position = new Vector3(worldPos.x, 6f, worldPos.z);
+        float scale = this.gr.warTDNode.GetScaleByHeroZ(TouchBuild.wTarget.thisT.position.z);
+        TouchBuild.wTarget.thisT.localScale = new Vector3(scale, scale, scale);
         if (TouchBuild.buildId == 32)
         {
-            Ray ray = Camera.main.ScreenPointToRay((Vector3)iTouch.position);
+            Ray ray = Camera.main.ScreenPointToRay(iTouch.position);
             RaycastHit raycastHit;
             if (TouchBuild.wTarget && Physics.Raycast(ray, out raycastHit, 15f, 67108864))
             {
@@ -372,11 +372,11 @@ public class TouchBuild : MonoBehaviour
         {
             return;
         }
-        Vector3 vector = this.gr.mainCam.ScreenToWorldPoint(new Vector3(iTouch.position.x, iTouch.position.y, 0f));
-        TouchBuild.rTarget.thisT.position = new Vector3(vector.x, 6f, vector.z);
-        float a = this.gr.warTDNode.GetScaleByHeroZ(TouchBuild.rTarget.thisT.position.z);
-        TouchBuild.rTarget.thisT.localScale = new Vector3(a, a, a);
-        Ray ray = Camera.main.ScreenPointToRay((Vector3)iTouch.position);
+        Vector3 worldPos = this.gr.mainCam.ScreenToWorldPoint(new Vector3(iTouch.position.x, iTouch.position.y, 0f));
+        TouchBuild.rTarget.thisT.position = new Vector3(worldPos.x, 6f, worldPos.z);
+        float scale = this.gr.warTDNode.GetScaleByHeroZ(TouchBuild.rTarget.thisT.position.z);
+        TouchBuild.rTarget.thisT.localScale = new Vector3(scale, scale, scale);
+        Ray ray = Camera.main.ScreenPointToRay(iTouch.position);
         RaycastHit raycastHit;
         if (TouchBuild.rTarget && Physics.Raycast(ray, out raycastHit, 15f, 268435456))
         {
@@ -508,7 +508,7 @@ public class TouchBuild : MonoBehaviour
                 }
                 else if (TouchBuild.touchId != -1 && (TouchBuild.touchId == 0 || Input.touchCount == 1) && TouchBuild.buildType == 1 && this.buildState == 1 && TouchBuild.buildId == 32 && TouchBuild.wTarget)
                 {
-                    Ray ray = Camera.main.ScreenPointToRay((Vector3)iTouch.position);
+                    Ray ray = Camera.main.ScreenPointToRay(iTouch.position);
                     RaycastHit raycastHit;
                     if (Physics.Raycast(ray, out raycastHit, 15f, 67108864))
                     {
@@ -619,12 +619,12 @@ public class TouchBuild : MonoBehaviour
         TouchBuild.wTarget.builtOnRef.PlaceMine();
         this.gr.currentBuildMap.BroadcastMessage("HideMinePlace");
         TouchBuild.wTarget.thisT.position = new Vector3(TouchBuild.wHitT.position.x, 0.1f, TouchBuild.wHitT.position.z);
-        float a = this.gr.warTDNode.GetScaleByHeroZ(TouchBuild.wTarget.thisT.position.z);
-        TouchBuild.wTarget.thisT.localScale = new Vector3(a, a, a);
+        float scale = this.gr.warTDNode.GetScaleByHeroZ(TouchBuild.wTarget.thisT.position.z);
+        TouchBuild.wTarget.thisT.localScale = new Vector3(scale, scale, scale);
         print("PlacedMine");
-        TouchBuild.wTarget.CollisionT.localPosition -= new Vector3(0f, 0f, a * 0.1f * TouchBuild.wTarget.wp.attackDis);
-        a *= TouchBuild.wTarget.wp.attackDis * 8.4f;
-        TouchBuild.wTarget.CollisionT.localScale = new Vector3(a, 0.05f, a);
+        TouchBuild.wTarget.CollisionT.localPosition -= new Vector3(0f, 0f, scale * WarTDNode.cHeroRangeOffsetZRate * TouchBuild.wTarget.wp.attackDis);
+        scale *= TouchBuild.wTarget.wp.attackDis * WarTDNode.cRangeByRate;
+        TouchBuild.wTarget.CollisionT.localScale = new Vector3(scale, 0.05f, scale);
         WeaponAI.CostAWeapon(2);
         this.gr.uiGame.UpdatePropCount(2);
         TouchBuild.wTarget.mineC.enabled = true;
@@ -634,19 +634,19 @@ public class TouchBuild : MonoBehaviour
 
     private void ConfirmBuildHero()
     {
-        BuildRef component = TouchBuild.hitT.GetComponent<BuildRef>();
-        if (component == null || (component.thisTB.heroStandOn != null))
+        BuildRef buildRef = TouchBuild.hitT.GetComponent<BuildRef>();
+        if (buildRef == null || (buildRef.thisTB.heroStandOn != null))
         {
             return;
         }
         TouchBuild.target.thisT.position = TouchBuild.hitT.position;
         this.gr.currentBuildMap.BroadcastMessage("HideBuiltPoint");
         TouchBuild.showHeroPlace = false;
-        float a = this.gr.warTDNode.GetScaleByHeroZ(TouchBuild.target.thisT.position.z);
-        TouchBuild.target.thisT.localScale = new Vector3(a, a, a);
-        TouchBuild.target.road.thisT.localPosition -= new Vector3(0f, 0f, a * 0.1f * TouchBuild.target.heroPro.attackDis);
-        a *= TouchBuild.target.heroPro.attackDis * 8.4f;
-        TouchBuild.target.road.thisT.localScale = new Vector3(a, a, 0.05f);
+        float scale = this.gr.warTDNode.GetScaleByHeroZ(TouchBuild.target.thisT.position.z);
+        TouchBuild.target.thisT.localScale = new Vector3(scale, scale, scale);
+        TouchBuild.target.road.thisT.localPosition -= new Vector3(0f, 0f, scale * WarTDNode.cHeroRangeOffsetZRate * TouchBuild.target.heroPro.attackDis);
+        scale *= TouchBuild.target.heroPro.attackDis * WarTDNode.cRangeByRate;
+        TouchBuild.target.road.thisT.localScale = new Vector3(scale, scale, 0.05f);
         this.gr.gameCtr.ModifyMoney(-TouchBuild.target.heroPro.cost);
         TouchBuild.target.built = true;
         TouchBuild.target.shadowSprite.Hide(false);
@@ -668,9 +668,9 @@ public class TouchBuild : MonoBehaviour
         }
         else
         {
-            foreach (Collider collider2 in Physics.OverlapSphere(TouchBuild.target.thisT.position, 2f, 268435456))
+            foreach (Collider collider in Physics.OverlapSphere(TouchBuild.target.thisT.position, 2f, 268435456))
             {
-                if (collider2.name.Substring(0, 5) == "Hero5")
+                if (collider.name.Substring(0, 5) == "Hero5")
                 {
                     TouchBuild.target.HeroAddAtk(0.5f);
                     break;
@@ -698,8 +698,6 @@ public class TouchBuild : MonoBehaviour
             }
             t.SendMessage("RemoveHero");
         }
-
-        yield break;
     }
 
     public static void CancelBuild()
@@ -779,8 +777,6 @@ public class TouchBuild : MonoBehaviour
                 this.heroStandOn.ToBeAttack();
             }
         }
-
-        yield break;
     }
 
     public void StopAttackUpAnim()
@@ -804,20 +800,20 @@ public class TouchBuild : MonoBehaviour
             }
             this.heroStandOn.shadowT.parent = this.heroStandOn.thisT;
             this.EnableRemove(false);
-            this.gr.gameCtr.ModifyMoney((int)(0.5f * (float)this.heroStandOn.heroPro.cost));
+            this.gr.gameCtr.ModifyMoney((int)(HeroProperty.cSellRate * this.heroStandOn.heroPro.cost));
             this.heroStandOn.heroSprite.Delete();
             this.gr.heroCtr.heros.Remove(this.heroStandOn);
             if (this.heroStandOn.heroPro.heroID == 5)
             {
-                foreach (HeroAI current in this.gr.heroCtr.heros)
+                foreach (HeroAI hero in this.gr.heroCtr.heros)
                 {
-                    if (current != null)
+                    if (hero != null)
                     {
-                        if (current.heroPro.heroID == 5)
+                        if (hero.heroPro.heroID == 5)
                         {
-                            foreach (Collider collider2 in Physics.OverlapSphere(current.thisT.position, 2f, 268435456))
+                            foreach (Collider collider in Physics.OverlapSphere(hero.thisT.position, 2f, 268435456))
                             {
-                                collider2.SendMessage("HeroAddAtk", SendMessageOptions.DontRequireReceiver);
+                                collider.SendMessage("HeroAddAtk", SendMessageOptions.DontRequireReceiver);
                             }
                         }
                     }
@@ -843,32 +839,32 @@ public class TouchBuild : MonoBehaviour
 
     public void EnableWeapon(bool enable, int id)
     {
-        UIProperty obj;
+        UIProperty ui;
         if (!enable && id > 30 && id < 33)
         {
-            obj = (UIList.uiList[this.gr.s_weaponObjs[id - 30].xmlName] as UIProperty);
-            this.ModifyUVWH(this.gr.s_weaponObjs[id - 30], obj);
+            ui = (UIList.uiList[this.gr.s_weaponObjs[id - 30].xmlName] as UIProperty);
+            this.ModifyUVWH(this.gr.s_weaponObjs[id - 30], ui);
         }
         else if (enable && id > 30 && id < 33)
         {
-            obj = (UIList.uiList[this.gr.s_weaponObjs[id - 30].animNames[0]] as UIProperty);
-            this.ModifyUVWH(this.gr.s_weaponObjs[id - 30], obj);
+            ui = (UIList.uiList[this.gr.s_weaponObjs[id - 30].animNames[0]] as UIProperty);
+            this.ModifyUVWH(this.gr.s_weaponObjs[id - 30], ui);
         }
     }
 
     public void EnableRemove(bool enable)
     {
         TouchBuild.readyToRemove = enable;
-        UIProperty obj;
+        UIProperty ui;
         if (!TouchBuild.readyToRemove)
         {
-            obj = (UIList.uiList[this.gr.s_removeObj.xmlName] as UIProperty);
+            ui = (UIList.uiList[this.gr.s_removeObj.xmlName] as UIProperty);
         }
         else
         {
-            obj = (UIList.uiList[this.gr.s_removeObj.animNames[0]] as UIProperty);
+            ui = (UIList.uiList[this.gr.s_removeObj.animNames[0]] as UIProperty);
         }
-        this.ModifyUVWH(this.gr.s_removeObj, obj);
+        this.ModifyUVWH(this.gr.s_removeObj, ui);
     }
 
     public void ModifyUVWH(GUIQuadObj obj, UIProperty ui)
