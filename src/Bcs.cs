@@ -76,7 +76,7 @@ public class Bcs : MonoBehaviour
         mm.AnalysisMenu(name);
 
     }
-    private float ranRes = 1f;
+    private float rollDelay = 1f;
     public IEnumerator ToNextLevel()
     {
         ResetGameSpeed();
@@ -381,7 +381,7 @@ public class Bcs : MonoBehaviour
         GetSelectIndex();
         UIMain.usedIndex = UIMain.selectIndex;
         string key = PlayerPrefs.HasKey("Game"+UIMain.selectIndex+"_Key")?PlayerPrefs.GetString("Game"+UIMain.selectIndex+"_Key"):string.Empty;//重启APP后键值问题
-        string name = PlayerPrefs.HasKey(key + "_UserName") ? PlayerPrefs.GetString(key + "_UserName") : string.Empty;
+        string userName = PlayerPrefs.HasKey(key + "_UserName") ? PlayerPrefs.GetString(key + "_UserName") : string.Empty;
         UIProperty ui;
         if (UIMain.usedIndex == 1)
         {
@@ -482,12 +482,12 @@ public class Bcs : MonoBehaviour
     /// </summary>
     public void DeleteGameKey()
     {
-        string KeyFix= PlayerPrefs.GetString("Game"+UIMain.selectIndex+"_Key");
-        DataDictionary.DestroyData(KeyFix);
+        string selectedKey= PlayerPrefs.GetString("Game"+UIMain.selectIndex+"_Key");
+        DataDictionary.DestroyData(selectedKey);
         DataDictionary.UpdateDataTeam(UIMain.selectIndex);
         UIMain.userEnabled[UIMain.selectIndex - 1] = false;
         uiMain.UpdateSelectButtons();
-        if (KeyFix == DataDictionary.gameKey)
+        if (selectedKey == DataDictionary.gameKey)
         {
             uiMain.UpateClickButtons(1, false);
         }
@@ -628,10 +628,10 @@ public class Bcs : MonoBehaviour
     /// </summary>
     private void LoadSaveMenus()
     {
-        bool result = PlayerPrefs.HasKey(DataDictionary.gameKey + UIMain.saveStr) ?
-        (PlayerPrefs.GetInt(DataDictionary.gameKey + UIMain.saveStr) == 1 ? true : false) : false;
-        string animName = result ? "+StartGame" : "MainMenu_Level";
-        Command.CheckAnalysisMenuName(animName,this.gameObject);
+        bool hasSave = PlayerPrefs.HasKey(DataDictionary.gameKey + UIMain.saveStr)
+            && PlayerPrefs.GetInt(DataDictionary.gameKey + UIMain.saveStr) == 1;
+        string menuName = hasSave ? "+StartGame" : "MainMenu_Level";
+        Command.CheckAnalysisMenuName(menuName,this.gameObject);
         mm.AnalysisMenu(name);
     }
     /// <summary>
@@ -785,9 +785,9 @@ public class Bcs : MonoBehaviour
     public void ChangeVIPPannel()
     {
         if(UIMain.isVIP == false ) return;
-        UIProperty obj = UIList.uiList[uiMain.VIPObjs[0].animNames[0]] as UIProperty;
+        UIProperty ui = UIList.uiList[uiMain.VIPObjs[0].animNames[0]] as UIProperty;
         uiMain.VIPObjs[0].Visible = true;
-        ModifyUVWH(uiMain.VIPObjs[0], obj);
+        ModifyUVWH(uiMain.VIPObjs[0], ui);
         uiMain.lastTime[3]=-1;
         uiMain.lastTime[4]=-1;
         uiMain.lastTime[5]=-1;
@@ -829,21 +829,21 @@ public class Bcs : MonoBehaviour
             isRollingGift = true;
             uiMain.VIPObjs[2].Enabled = false;
             int index = 0;
-            int ran2 = 0;//前一次转动的内容
+            int shownIndex = 0;//前一次转动的内容
             while (index < 100)
             {
                 //转动文字需要转动内容不一样不可以与上次转动内容在文字内容一样；图片的话上次下次可以一样
                 int ran = Random.Range(1, 15);
-                if (ran == ran2)//随机数等 上次文字随机数 =>不等即可--为了文字不能与上次相同
+                if (ran == shownIndex)//随机数等 上次文字随机数 =>不等即可--为了文字不能与上次相同
                 {
-                    ran2 = (ran == 14) ? ran2 = ran2 - 1 : ran2 = ran2 + 1;//以防索引越界ran 偶尔为14
+                    shownIndex = (ran == 14) ? shownIndex - 1 : shownIndex + 1;//以防索引越界ran 偶尔为14
                 }
                 else
                 {
-                    ran2 = ran;
+                    shownIndex = ran;
                 }
 
-                UIProperty ui = UIList.uiList[uiMain.VIPObjs[3].animNames[ran2]] as UIProperty;
+                UIProperty ui = UIList.uiList[uiMain.VIPObjs[3].animNames[shownIndex]] as UIProperty;
                 ModifyUVWH(uiMain.VIPObjs[3], ui);
                 uiMain.VIPObjs[3].audio.Stop();
                 uiMain.VIPObjs[3].audio.Play();
@@ -854,7 +854,7 @@ public class Bcs : MonoBehaviour
             //====决定礼包内容
             UIProperty ui2 = UIList.uiList[uiMain.VIPObjs[5].animNames[0]] as UIProperty;
             ModifyUVWH(uiMain.VIPObjs[5], ui2);
-            GetGiftByIndex(ran2);
+            GetGiftByIndex(shownIndex);
             //===修改领取数
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_GetGiftAmount", PlayerPrefs.GetInt(DataDictionary.gameKey + "_GetGiftAmount") + 1);
             //===更新时间
@@ -906,28 +906,28 @@ public class Bcs : MonoBehaviour
     /// <summary>
     /// 快慢停思路，前2次快后慢 最后快
     /// </summary>
-    /// <param name="t"></param>
+    /// <param name="step"></param>
     /// <returns></returns>
-    public float  RandomTime(int t)
+    public float  RandomTime(int step)
     {
-         //t=0-100;
-        if(t<3)//转动的时间越来最慢
+         //step=0-100;
+        if(step<3)//转动的时间越来最慢
         {
-            ranRes = 0.6f;
+            rollDelay = 0.6f;
         }
-        else if(t>=3 && t<5)
+        else if(step>=3 && step<5)
         {
-            ranRes -= 0.2f;
-        }else if(t<= 93)
+            rollDelay -= 0.2f;
+        }else if(step<= 93)
         {
-            ranRes -= 0.02f;
-            ranRes = Mathf.Max(ranRes, 0.02f);
+            rollDelay -= 0.02f;
+            rollDelay = Mathf.Max(rollDelay, 0.02f);
          }
         else
         {
-            ranRes += 0.1f;
+            rollDelay += 0.1f;
         }
-        return ranRes;
+        return rollDelay;
     }
     public void GetGiftByIndex(int giftNum)
     {

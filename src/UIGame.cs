@@ -35,7 +35,7 @@ public class UIGame : MonoBehaviour
     public GUIQuadObj[] propX;
     public MainMenu[] propCount;
     public GUIQuadMgr moneyMgr;
-    private GameObject[] moneyParentObj = new GameObject[7];
+    private GameObject[] digitParentObjs = new GameObject[7];
 
     public Material[] otherMenus;  //不需要的场景UI          
     public GameObject[] inactiveWhenGameover;   //不需要或者有碰撞交互的对象
@@ -72,9 +72,9 @@ public class UIGame : MonoBehaviour
                 heroMenus[i].Visible = true;
                 // The hero button greys out ("a" suffix) and is disabled while money is below that
                 // hero's cost.
-                string key = gr.gameCtr.totalMoney >= HeroProperty.costList[GameInit.heros[i]] ? "" : "a";
-                Command.UpdateMenusByXml(heroMenus[i], "game-bing-" + GameInit.heros[i] + key);
-                heroMenus[i].Enabled = key == "" ? true : false;
+                string suffix = gr.gameCtr.totalMoney >= HeroProperty.costList[GameInit.heros[i]] ? "" : "a";
+                Command.UpdateMenusByXml(heroMenus[i], "game-bing-" + GameInit.heros[i] + suffix);
+                heroMenus[i].Enabled = suffix == "";
             }
         }
     }
@@ -90,16 +90,16 @@ public class UIGame : MonoBehaviour
     public void UpdateMoney()
     {
         DestroyParentObj(0);
-        // Slot 0 of moneyParentObj holds money digits, slot 1 life, slots 3 onward props
+        // Slot 0 of digitParentObjs holds money digits, slot 1 life, slots 3 onward props
         // (propIndex + 2); the array holds 7.
-        moneyParentObj[0] = Command.InitMultiObj(moneyMgr, gameMoney, gr.gameCtr.totalMoney,20);
+        digitParentObjs[0] = Command.InitMultiObj(moneyMgr, gameMoney, gr.gameCtr.totalMoney,20);
         UpdateHeroUI();
     }
 
     public void UpdateLife()
     {
         DestroyParentObj(1);
-        moneyParentObj[1] = Command.InitMultiObj(moneyMgr, gameLife, gr.gameCtr.nowLife, 20);
+        digitParentObjs[1] = Command.InitMultiObj(moneyMgr, gameLife, gr.gameCtr.nowLife, 20);
         float beiPer = gr.gameCtr.nowLife / (float)maxLifeCount;
         lifeObj.Scale = new Vector2(beiPer, 1);
         // Scaling shrinks about the centre, so the bar is shifted left by half the lost width to
@@ -141,7 +141,7 @@ public class UIGame : MonoBehaviour
             UIProperty ui = UIList.uiList[propBg[propIndex].xmlName] as UIProperty;
             gr.gameCtr.ModifyUVWH(propBg[propIndex], ui);
 
-            moneyParentObj[propIndex + 2] = Command.InitMultiObj(moneyMgr, propCount[propIndex - 1], amt,20);
+            digitParentObjs[propIndex + 2] = Command.InitMultiObj(moneyMgr, propCount[propIndex - 1], amt,20);
         }
     }
 
@@ -284,16 +284,16 @@ public class UIGame : MonoBehaviour
 
     private IEnumerator LoadGameResult()
     {
-        string index = string.Empty;
-        int amtIndex = 4;
+        string medalSprite = string.Empty;
+        int storedRank = 4;
         switch (GameControl.gameMode)
         {
             case GameControl.GameMode.easy:
-                index = "over-ton";
-                amtIndex = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Map" + GameControl.mapIndex + "Score") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Map" + GameControl.mapIndex + "Score") : 5;
+                medalSprite = "over-ton";
+                storedRank = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Map" + GameControl.mapIndex + "Score") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Map" + GameControl.mapIndex + "Score") : 5;
                 // Easy wins record bronze (3), lowering a stored worse rank or a missing one
                 // (treated as 5), but never replacing a better one.
-                if (3 < amtIndex)
+                if (3 < storedRank)
                 {
                     PlayerPrefs.SetInt(DataDictionary.gameKey + "_Map" + GameControl.mapIndex + "Score", 3);
                 }
@@ -306,33 +306,33 @@ public class UIGame : MonoBehaviour
                     StartCoroutine(LoadGameResult());
                     yield break;
                 }
-                index = gr.gameCtr.nowLife < maxLifeCount ? "over-yin" : "over-jin";
-                amtIndex = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Map" + GameControl.mapIndex + "Score") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Map" + GameControl.mapIndex + "Score") : 5;
+                medalSprite = gr.gameCtr.nowLife < maxLifeCount ? "over-yin" : "over-jin";
+                storedRank = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Map" + GameControl.mapIndex + "Score") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Map" + GameControl.mapIndex + "Score") : 5;
                 // Full life gives gold (1), otherwise silver (2); saved only if better than the
                 // stored rank.
-                int newAmt = gr.gameCtr.nowLife < maxLifeCount ? 2 : 1;
-                if (newAmt < amtIndex)
+                int newRank = gr.gameCtr.nowLife < maxLifeCount ? 2 : 1;
+                if (newRank < storedRank)
                 {
-                    PlayerPrefs.SetInt(DataDictionary.gameKey + "_Map" + GameControl.mapIndex + "Score",newAmt);
+                    PlayerPrefs.SetInt(DataDictionary.gameKey + "_Map" + GameControl.mapIndex + "Score",newRank);
                 }
                 break;
         }
 
         UIAchievement.CheckedAndUnlockAchievement(1);
         UIAchievement.CheckedAndUnlockAchievement(2);
-        if (index == "over-yin")//成就更替 和 奖励摩尔兑换
+        if (medalSprite == "over-yin")//成就更替 和 奖励摩尔兑换
         {
             UIAchievement.CheckedAndUnlockAchievement(4);
             // Reward grows with map index. Example: silver on map 10 gives 150 + 3*50 = 300.
             EPReward = 150 + (GameControl.mapIndex-7)*50;
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_EP", PlayerPrefs.GetInt(DataDictionary.gameKey + "_EP") + EPReward);
         }
-        else if(index == "over-ton")//成就更替 和 奖励摩尔兑换
+        else if(medalSprite == "over-ton")//成就更替 和 奖励摩尔兑换
         {
             EPReward = 100 + (GameControl.mapIndex - 7) * 20;
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_EP", PlayerPrefs.GetInt(DataDictionary.gameKey + "_EP") + EPReward);
         }
-        else if (index == "over-jin")
+        else if (medalSprite == "over-jin")
         {
             UIAchievement.CheckedAndUnlockAchievement(3);
             UIAchievement.CheckedAndUnlockAchievement(4);
@@ -341,7 +341,7 @@ public class UIGame : MonoBehaviour
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_EP", PlayerPrefs.GetInt(DataDictionary.gameKey + "_EP") + EPReward);
         }
 
-        Command.UpdateMenusByXml(starObj, index);
+        Command.UpdateMenusByXml(starObj, medalSprite);
 
         yield return new WaitForSeconds(1f);
         gr.uiGame.rewardObjs[0].AnimateTo(.2f, null, "", null, "Tint", Color.white, "Scale", Vector2.one, "easing", Ani.AnimationEasingType.LinearEasing);
@@ -362,11 +362,11 @@ public class UIGame : MonoBehaviour
         {
             // Splits the reward into units, tens and hundreds for the three digit images; a 0
             // digit keeps its current image. Values of 1000 or more lose the top digits.
-            int num = (int)(EPReward / System.Math.Pow(10, i)) % 10;
-            print("EPReward: "+EPReward+" index: "+i+" num: "+num);
-            if (num > 0)
+            int digit = (int)(EPReward / System.Math.Pow(10, i)) % 10;
+            print("EPReward: "+EPReward+" index: "+i+" num: "+digit);
+            if (digit > 0)
             {
-                UIProperty ui = UIList.uiList[rewardCounts[i].animNames[num - 1]] as UIProperty;
+                UIProperty ui = UIList.uiList[rewardCounts[i].animNames[digit - 1]] as UIProperty;
                 gr.gameCtr.ModifyUVWH(rewardCounts[i], ui);
             }
             rewardCounts[i].AnimateTo(.2f, null, "", null, "Tint", Color.white, "Scale", Vector2.one, "easing", Ani.AnimationEasingType.LinearEasing);
@@ -391,16 +391,16 @@ public class UIGame : MonoBehaviour
 
     private void DestroyParentObj(int index)
     {
-        if (moneyParentObj[index] != null)
+        if (digitParentObjs[index] != null)
         {
             // Children are hidden first since Destroy only takes effect at frame end.
-            Component[] objs = moneyParentObj[index].GetComponentsInChildren(typeof(GUIQuadObj));
+            Component[] objs = digitParentObjs[index].GetComponentsInChildren(typeof(GUIQuadObj));
             foreach (var obj in objs)
             {
                 (obj as GUIQuadObj).Visible = false;
             }
-            Destroy(moneyParentObj[index]);
-            moneyParentObj[index] = null;
+            Destroy(digitParentObjs[index]);
+            digitParentObjs[index] = null;
         }
     }
 }

@@ -62,7 +62,7 @@ public class UIMain : MonoBehaviour {
 		LoadGameKey();
 		LoadLanguageButtons();
 		// True only when the save flag key exists and holds 1; a missing key counts as no save.
-		bool isHasSave=(PlayerPrefs.HasKey(DataDictionary.gameKey+saveStr)?PlayerPrefs.GetInt(DataDictionary.gameKey+saveStr)==1?true:false:false);
+		bool isHasSave=PlayerPrefs.HasKey(DataDictionary.gameKey+saveStr)&&PlayerPrefs.GetInt(DataDictionary.gameKey+saveStr)==1;
 		// boundObjs[6] is greyed and disabled without a save; on the back path boundObjs[8] copies
 		// the same tint.
 		boundObjs[6].Tint=isHasSave?Color.white:new Color(112f/255f,122f/255f,128f/255f);
@@ -109,13 +109,13 @@ public class UIMain : MonoBehaviour {
 	public void UpdateGiftTime(int index){
 		// Splits the countdown into base-60 fields: index 0 seconds, 1 minutes, 2 hours. For 3725
 		// seconds: 3725%60=5, 3725/60%60=2, 3725/3600%60=1.
-		int num=(int)getGiftTime/((int)Mathf.Pow(60,index))%60;
+		int fieldValue=(int)getGiftTime/((int)Mathf.Pow(60,index))%60;
 		// Digit objects are rebuilt only when the field value changes, so a steady second costs
 		// nothing.
-		if(lastTime[index]!=num){
-			lastTime[index]=num;
+		if(lastTime[index]!=fieldValue){
+			lastTime[index]=fieldValue;
 			DestroyGiftTimeObj(index);
-			giftTimeObjs[index]=Command.InitMultiObjByLength( giftTimeMM[index].obj.QuadManager, giftTimeMM[index],num,10f,2);
+			giftTimeObjs[index]=Command.InitMultiObjByLength( giftTimeMM[index].obj.QuadManager, giftTimeMM[index],fieldValue,10f,2);
 		}
 	}
 	
@@ -123,11 +123,11 @@ public class UIMain : MonoBehaviour {
 	public void UpdateGiftTime2(int index){
 		// Same split as UpdateGiftTime, but written to slots 3-5 of lastTime and giftTimeObjs and
 		// drawn with giftTimeMM[5..7].
-		int num=(int)getGiftTime/((int)Mathf.Pow(60,index))%60;
-		if(lastTime[index+3]!=num){
-			lastTime[index+3]=num;
+		int fieldValue=(int)getGiftTime/((int)Mathf.Pow(60,index))%60;
+		if(lastTime[index+3]!=fieldValue){
+			lastTime[index+3]=fieldValue;
 			DestroyGiftTimeObj(index+3);
-			giftTimeObjs[index+3]=Command.InitMultiObjByLength(giftTimeMM[index+5].obj.QuadManager,giftTimeMM[index+5],num,10f,2);
+			giftTimeObjs[index+3]=Command.InitMultiObjByLength(giftTimeMM[index+5].obj.QuadManager,giftTimeMM[index+5],fieldValue,10f,2);
 			// These digits are forced to white whatever tint they are created with.
 			foreach(GUIQuadObj obj in giftTimeObjs[index+3].GetComponentsInChildren(typeof(GUIQuadObj))){
 				obj.Tint=Color.white;
@@ -282,7 +282,7 @@ public class UIMain : MonoBehaviour {
 	
 	//加载语言按钮的状态
 	private void LoadLanguageButtons () {
-		int index=Multilingual.Language=="en"?1:0;;
+		int index=Multilingual.Language=="en"?1:0;
 		languageObjs[index].Visible=true;
 	}
 	
@@ -459,45 +459,45 @@ public class UIMain : MonoBehaviour {
 	public IEnumerator BoundMenu(bool isOpen){
 		Sounds.GameSound[2].Play();
 		// +1 moves objects one way to open, -1 the other way to close.
-		int num=isOpen?1:-1;
+		int direction=isOpen?1:-1;
 		foreach(GUIQuadObj obj in boundObjs){
-			StartCoroutine(MoveObj(obj,num));
+			StartCoroutine(MoveObj(obj,direction));
 		}
 		yield return new WaitForSeconds(movePramas[0]);
 		foreach(GUIQuadObj obj in boundObjs){
-			StartCoroutine(BoundObj(obj,num));
+			StartCoroutine(BoundObj(obj,direction));
 		}
 		// Waits for both bounce phases so callers resume after the animation ends.
 		yield return new WaitForSeconds(boundPramas[0]+boundPramas[1]);
 	}
 
-	public IEnumerator MoveObj(GUIQuadObj obj,int num){
-		obj.AnimateTo(movePramas[0], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y+num*movePramas[1]) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
+	public IEnumerator MoveObj(GUIQuadObj obj,int direction){
+		obj.AnimateTo(movePramas[0], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y+direction*movePramas[1]) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
 		obj.StartAnimation(Ani.Animate.OneShot);
 		yield return new WaitForSeconds(movePramas[0]);
 	}
-	public IEnumerator MoveObj(GUITextObj obj,int num){
-		obj.AnimateTo(movePramas[0], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y+num*movePramas[1]) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
+	public IEnumerator MoveObj(GUITextObj obj,int direction){
+		obj.AnimateTo(movePramas[0], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y+direction*movePramas[1]) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
 		obj.StartAnimation(Ani.Animate.OneShot);
 		yield return new WaitForSeconds(movePramas[0]);
 	}
 
 	//字
-	public IEnumerator BoundObj(GUITextObj obj,int num){
+	public IEnumerator BoundObj(GUITextObj obj,int direction){
 		// Overshoots by 10 units, then returns; read from Location after the first move, so it
 		// ends where it started.
-		obj.AnimateTo(boundPramas[0], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y+num*10) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
+		obj.AnimateTo(boundPramas[0], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y+direction*10) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
 		obj.StartAnimation(Ani.Animate.OneShot);
 		yield return new WaitForSeconds(boundPramas[0]);
-		obj.AnimateTo(boundPramas[1], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y-num*10) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
+		obj.AnimateTo(boundPramas[1], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y-direction*10) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
 		obj.StartAnimation(Ani.Animate.OneShot);
 		yield return new WaitForSeconds(boundPramas[1]);
 	}
-	public IEnumerator BoundObj(GUIQuadObj obj,int num){
-		obj.AnimateTo(boundPramas[0], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y+num*10) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
+	public IEnumerator BoundObj(GUIQuadObj obj,int direction){
+		obj.AnimateTo(boundPramas[0], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y+direction*10) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
 		obj.StartAnimation(Ani.Animate.OneShot);
 		yield return new WaitForSeconds(boundPramas[0]);
-		obj.AnimateTo(boundPramas[1], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y-num*10) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
+		obj.AnimateTo(boundPramas[1], null, "", null, "Location", new Vector2(obj.Location.x , obj.Location.y-direction*10) ,"easing", Ani.AnimationEasingType.SinusoidalEasing);
 		obj.StartAnimation(Ani.Animate.OneShot);
 		yield return new WaitForSeconds(boundPramas[1]);
 	}

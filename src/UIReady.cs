@@ -128,7 +128,7 @@ public class UIReady : MonoBehaviour
         {
             buyHerosPos[i] = waitButtons[i].Location;
         }
-        buyHerosPos[10] = new Vector3(90, 505);
+        buyHerosPos[10] = new Vector2(90, 505);
 
         InitMoney();
         InitHeros();
@@ -229,8 +229,8 @@ public class UIReady : MonoBehaviour
     /// </summary>
     public void InitMonsters()
     {
-        MonsterControl.GeneralLevel monster = new MonsterControl.GeneralLevel();
-        int[] monsterIndice = monster.GetMonsterByMapIndex(GameControl.mapIndex);
+        MonsterControl.GeneralLevel level = new MonsterControl.GeneralLevel();
+        int[] monsterIndice = level.GetMonsterByMapIndex(GameControl.mapIndex);
 
         for (int i = 0; i < monsterIndice.Length; i++)
         {
@@ -295,19 +295,19 @@ public class UIReady : MonoBehaviour
             lockButtons[locationIndex - 1].Location = buyHerosPos[i];
         }
 
-        int index2 = 0;
+        int lockedCount = 0;
         for (int i = 0; i < heros.Length; i++)
         {
             int locationIndex = int.Parse(heros[i]);
 
             if (!buyHeroStr.Contains(heros[i]))
             {
-                index2++;
-                waitButtons[locationIndex - 1].Location = buyHerosPos[playerBuyHeros.Length + index2 - 1];
-                waitMenus[locationIndex - 1].obj.Location = buyHerosPos[playerBuyHeros.Length + index2 - 1];
-                lockButtons[locationIndex - 1].Location = buyHerosPos[playerBuyHeros.Length + index2 - 1];
+                lockedCount++;
+                waitButtons[locationIndex - 1].Location = buyHerosPos[playerBuyHeros.Length + lockedCount - 1];
+                waitMenus[locationIndex - 1].obj.Location = buyHerosPos[playerBuyHeros.Length + lockedCount - 1];
+                lockButtons[locationIndex - 1].Location = buyHerosPos[playerBuyHeros.Length + lockedCount - 1];
 
-                if (index2 + playerBuyHeros.Length == 11)
+                if (lockedCount + playerBuyHeros.Length == 11)
                 {
                     Debug.Log(locationIndex);
                     etm.headObjs[1] = waitButtons[locationIndex - 1];
@@ -332,7 +332,7 @@ public class UIReady : MonoBehaviour
             LoadStartButton();
             StartCoroutine(LightArowMenu());
 
-            int index = waitMenus[menuIndex - 1].obj.animNames.Length;
+            int heroIndex = waitMenus[menuIndex - 1].obj.animNames.Length;
             waitMenus[menuIndex - 1].UpdateUV(1);
             waitButtons[menuIndex - 1].tag = "Untagged";
 
@@ -346,13 +346,13 @@ public class UIReady : MonoBehaviour
                 }
             }
             readyMenus[emptyIndex].obj.Visible = true;
-            readyMenus[emptyIndex].UpdateUV(index - 1);
-            menuHeros[emptyIndex] = index;
-            readyHeros.Add(index);
+            readyMenus[emptyIndex].UpdateUV(heroIndex - 1);
+            menuHeros[emptyIndex] = heroIndex;
+            readyHeros.Add(heroIndex);
 
             Sounds.GameSound[9].Play();
 
-            print("当前出战的英雄编号：" + index + " , 出战的位置：" + emptyIndex);
+            print("当前出战的英雄编号：" + heroIndex + " , 出战的位置：" + emptyIndex);
         }
     }
 
