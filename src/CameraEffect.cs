@@ -46,12 +46,12 @@ public class CameraEffect : MonoBehaviour
     {  
         //屏幕在震动，不能做UI相关的动作
 		//thisT用来让非3d的东西抖动
-        Vector3 originalPos = new Vector3(Random.Range(-cMagnitude,cMagnitude), Random.Range(-cMagnitude,cMagnitude), 0);  
-        thisT.localEulerAngles = originalPos;   
+        Vector3 shakeEuler = new Vector3(Random.Range(-cMagnitude,cMagnitude), Random.Range(-cMagnitude,cMagnitude), 0);  
+        thisT.localEulerAngles = shakeEuler;   
 		
 		//全屏震动
-		cameraT.localEulerAngles = originalPos;
-		cameraT2.localEulerAngles = originalPos;
+		cameraT.localEulerAngles = shakeEuler;
+		cameraT2.localEulerAngles = shakeEuler;
     }
 	
 	/// <summary>  

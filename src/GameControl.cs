@@ -93,7 +93,7 @@ public class GameControl : MonoBehaviour {
 		gr.heroCtr.HeroPlayGameOver(win);
 		
 		gr.overMusic.volume=music_Volume;
-		if(win==true){//The status of win
+		if(win){//The status of win
 			//>Start the over music
 			gr.bgMusic.Stop();
 			gr.overMusic.clip=gr.overClips[0];
@@ -128,7 +128,7 @@ public class GameControl : MonoBehaviour {
 		// The sprite managers are destroyed only after the first clip has finished.
 		yield return new WaitForSeconds(cWaitForGameOver);//Time the over music is playing
 		
-		if(win==true){
+		if(win){
 			//Destory the sprite manager(This is not in the ground mesh)
 			Destroy(gr.monSpriteManager[1].gameObject);
 			Destroy(gr.monSpriteManager[2].gameObject);
@@ -235,9 +235,9 @@ public class GameControl : MonoBehaviour {
         } else { 
             // When the app resumes on a device, a fake touch on the options control is sent so
             // play does not continue without the player.
-            if (Application.isEditor==false) { 
+            if (!Application.isEditor) { 
 				
-				if(gameStatus!=4&&gr.gameOption&&gr.gameOption.gameObject.active==true){//the game must in Playing status
+				if(gameStatus!=4&&gr.gameOption&&gr.gameOption.gameObject.active){//the game must in Playing status
 					gr.gameOption.onGUIDown(new Touch());
 				}
 				

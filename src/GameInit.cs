@@ -38,8 +38,8 @@ public class GameInit : MonoBehaviour {
 
     public void AwakeGame() {
         gr.gameCtr.totalMoney = 200;
-        // Mode 0 starts with 10 lives, any other mode with 5; the UI maximum mirrors this.
-        gr.gameCtr.nowLife = GameControl.gameMode == 0 ? 10 : 5;
+        // Easy mode starts with 10 lives, any other mode with 5; the UI maximum mirrors this.
+        gr.gameCtr.nowLife = GameControl.gameMode == GameControl.GameMode.easy ? 10 : 5;
         gr.uiGame.maxLifeCount = gr.gameCtr.nowLife;
 
         gr.warTDNode.SetMapIndex(GameControl.mapIndex);
@@ -105,9 +105,9 @@ public class GameInit : MonoBehaviour {
         gr.gameCtr.nowLevel = int.Parse(subStr[1]);
         gr.gameCtr.nowLife = int.Parse(subStr[2]);
         GameControl.mapIndex = int.Parse(subStr[3]);
-        gr.gameCtr.isDuringLevel = subStr[4] == "1" ? true : false;
+        gr.gameCtr.isDuringLevel = subStr[4] == "1";
         GameControl.gameMode =(GameControl.GameMode) (int.Parse(subStr[5]));
-        gr.uiGame.maxLifeCount =(int) GameControl.gameMode==0?10:5;
+        gr.uiGame.maxLifeCount = GameControl.gameMode==GameControl.GameMode.easy?10:5;
 
         gr.warTDNode.SetMapIndex(GameControl.mapIndex);
         gr.gameCtr.totalLevel = MonsterControl._monByMapIndex[GameControl.mapIndex + 1] - MonsterControl._monByMapIndex[GameControl.mapIndex];

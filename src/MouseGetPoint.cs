@@ -138,9 +138,6 @@ public class MouseGetPoint : MonoBehaviour
 		// so they are not recorded twice.
 		if (hitInfo.point == last) return;
 		last = hitInfo.point;
-		Renderer ren = hitInfo.collider.renderer;
-		MeshCollider col = hitInfo.collider as MeshCollider;
-		
 		outPrint[index] = hitInfo.point;
 		index ++;
 		
@@ -150,7 +147,6 @@ public class MouseGetPoint : MonoBehaviour
 			Vector3[] newArray = new Vector3[outPrint.Length*2];
 			System.Array.Copy(outPrint,newArray,outPrint.Length);
 			outPrint = newArray;
-			newArray = null;
 		}
 		
 		print("new Vector3( " + hitInfo.point.x + "f , " + hitInfo.point.y + "f , " + hitInfo.point.z + "f )"); 

@@ -90,23 +90,23 @@ public class MovePage : MonoBehaviour {
 	
 	void LoadResources()
 	{
-		string fileRoad = "Others/";
-		int loopTar = 0;
+		string folder = "Others/";
+		int imgCount = 0;
 		
 		if(isHeroField)
 		{
-			fileRoad += "GuardIMG";
-			loopTar = maxIndexs[0];
+			folder += "GuardIMG";
+			imgCount = maxIndexs[0];
 		}
 		else
 		{
-			fileRoad += "EnemyIMG";
-			loopTar = maxIndexs[1];
+			folder += "EnemyIMG";
+			imgCount = maxIndexs[1];
 		}
 		
-		imgs = new Texture2D[loopTar];
+		imgs = new Texture2D[imgCount];
 		
-		objs = Resources.LoadAll(fileRoad, typeof(Texture2D));
+		objs = Resources.LoadAll(folder, typeof(Texture2D));
 		foreach (Object obj in objs) 
 		{
 			// Texture names must be integers from 0 to maxIndex-1, or the index is out of range.
@@ -122,11 +122,11 @@ public class MovePage : MonoBehaviour {
 	{
 		for(int i=0; i<amtObjs.Length; i++)
 		{
-			bool videBool = false;
+			bool wasHidden = false;
 			if(!amtObjs[i].Visible)	
 			{
 				amtObjs[i].Visible = true;
-				videBool = true;
+				wasHidden = true;
 			}
 			
 			index[i] = i;
@@ -134,7 +134,7 @@ public class MovePage : MonoBehaviour {
 			amtObjs[i].Location = amtObjs[i].InitLocation;
 			ResetSize(amtObjs[i], operationTar);
 			
-			if(videBool)
+			if(wasHidden)
 				amtObjs[i].Visible = false;
 		}
 	}
@@ -147,11 +147,11 @@ public class MovePage : MonoBehaviour {
 	{
 		// The last touch is kept, because once touchCount drops to zero there is none left to
 		// read.
-		if (touchDown == true && UnityEngine.Input.touchCount > 0)
+		if (touchDown && UnityEngine.Input.touchCount > 0)
             this.updateTouch = UnityEngine.Input.GetTouch(0);
 		
 		
-        if (touchDown == true && UnityEngine.Input.touchCount == 0)
+        if (touchDown && UnityEngine.Input.touchCount == 0)
             this.onGUIUp(this.updateTouch);		
 	}
 	
@@ -182,11 +182,11 @@ public class MovePage : MonoBehaviour {
 			#endregion
 			
 			if(operationTar == 0)
-			    tar = touch.deltaPosition.x > 0 ? 1 : -1;
+			    swipeDir = touch.deltaPosition.x > 0 ? 1 : -1;
 			else if(operationTar == 1)
-			    tar = touch.deltaPosition.y > 0 ? 1 : -1;
+			    swipeDir = touch.deltaPosition.y > 0 ? 1 : -1;
 			
-			imgIndex += tar;
+			imgIndex += swipeDir;
 			// imgIndex runs from 1 to maxIndex and wraps around, e.g. maxIndex 10: 10 + 1 gives 1,
 			// and 1 - 1 gives 10.
 			imgIndex = imgIndex > maxIndex ? 1 : imgIndex;
@@ -195,7 +195,7 @@ public class MovePage : MonoBehaviour {
 			for(int i=0; i<pageObjs.Length; i++)
 			{
 				isOver = false;
-				if(tar == -1)
+				if(swipeDir == -1)
 				{
 					index[i] = index[i] + 1 > pageObjs.Length - 1 ? 0 : index[i] + 1;
 				}
@@ -294,17 +294,17 @@ public class MovePage : MonoBehaviour {
 	{
 		// Offset from the middle slot: each unit lowers alpha by 0.01 and scale by 0.002, and
 		// raises depth by 0.001, so widgets further out look fainter, smaller and further back.
-		float operationPoints = operationTar == 0 ? obj.Location.x - points[(points.Length - 1) / 2]
+		float offset = operationTar == 0 ? obj.Location.x - points[(points.Length - 1) / 2]
 		                                          : obj.Location.y - points[(points.Length - 1) / 2];
 		
-		obj.Tint = new Color(obj.Tint.r, obj.Tint.g, obj.Tint.b, 1.0f - Mathf.Abs(operationPoints) * 0.01f);
+		obj.Tint = new Color(obj.Tint.r, obj.Tint.g, obj.Tint.b, 1.0f - Mathf.Abs(offset) * 0.01f);
 		
-		obj.Scale = new Vector2(1 - Mathf.Abs(operationPoints) * 0.002f, 1 - Mathf.Abs(operationPoints) * 0.002f);
+		obj.Scale = new Vector2(1 - Mathf.Abs(offset) * 0.002f, 1 - Mathf.Abs(offset) * 0.002f);
 		
-		obj.Depth = 0.0f + Mathf.Abs(operationPoints) * 0.001f;
+		obj.Depth = Mathf.Abs(offset) * 0.001f;
 	}
 	
-	int tar;
+	int swipeDir;
 	
 	#endregion
 }

@@ -40,8 +40,8 @@ public class ShakeEffect : MonoBehaviour
     void CameraShake()  
     {  
         // The integer Range gives whole degrees from -5 to 4 on y; z uses a float range.
-        Vector3 originalPos = new Vector3(0, Random.Range(-5,5), Random.Range(-randomZ,randomZ));  
-        thisT.Rotation = originalPos;  
+        Vector3 shakeEuler = new Vector3(0, Random.Range(-5,5), Random.Range(-randomZ,randomZ));  
+        thisT.Rotation = shakeEuler;  
 		// Each tick leaves 95% of the swing with num 0.05; CancelShake restores it for the next
 		// shake.
 		this.randomZ -= this.randomZ * num;

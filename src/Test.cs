@@ -90,10 +90,10 @@ public class Test : MonoBehaviour {
 			// Layer 29 marks build spots for touch raycasts; mines use 26 and bombs 25.
 			go.layer = 29;
 			go.transform.parent = par;
-			TouchBuild tou = go.GetComponent(typeof(TouchBuild)) as TouchBuild;
-			tou.BtnStandForID = id;
-			tou.btnType = TouchBuild.BtnType.BuildPos;
-			tou.gr = gr;
+			TouchBuild touchBuild = go.GetComponent(typeof(TouchBuild)) as TouchBuild;
+			touchBuild.BtnStandForID = id;
+			touchBuild.btnType = TouchBuild.BtnType.BuildPos;
+			touchBuild.gr = gr;
 			// One id counter is shared by all three spot types, so ids are unique across them.
 			id++;
 		}
@@ -103,13 +103,13 @@ public class Test : MonoBehaviour {
 		
 		    print(pos);
 			
-			GameObject go2 = Instantiate(mineBuild, new Vector3(pos.x, 1.0f, pos.z), Quaternion.identity) as GameObject;
+			GameObject mineGo = Instantiate(mineBuild, new Vector3(pos.x, 1.0f, pos.z), Quaternion.identity) as GameObject;
 			//根据英雄缩放插入的点击挡板的大小
-			float scaleT = gr.warTDNode.GetScaleByHeroZ(go2.transform.position.z);
-		    (go2.collider as BoxCollider).size = new Vector3(scaleT, 0.1f, scaleT);
-			go2.transform.parent = par;
-			go2.layer = 26;
-			MineRef mf = go2.GetComponent(typeof(MineRef)) as MineRef;
+			float scaleT = gr.warTDNode.GetScaleByHeroZ(mineGo.transform.position.z);
+		    (mineGo.collider as BoxCollider).size = new Vector3(scaleT, 0.1f, scaleT);
+			mineGo.transform.parent = par;
+			mineGo.layer = 26;
+			MineRef mf = mineGo.GetComponent(typeof(MineRef)) as MineRef;
 			mf.gr = gr;
 			mf.posID = id;
 			id++;
@@ -118,12 +118,12 @@ public class Test : MonoBehaviour {
 		{
 			Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,0));
 			
-			GameObject go2 = Instantiate(bombBuild, new Vector3(pos.x, 1.0f, pos.z), Quaternion.identity) as GameObject;
+			GameObject bombGo = Instantiate(bombBuild, new Vector3(pos.x, 1.0f, pos.z), Quaternion.identity) as GameObject;
 			// Unlike the other spot types, the bomb's collider is not resized with this scale.
-			float scaleT = gr.warTDNode.GetScaleByHeroZ(go2.transform.position.z);
-			go2.transform.parent = par;
-			go2.layer = 25;
-			go2.name = go2.name + id;
+			float scaleT = gr.warTDNode.GetScaleByHeroZ(bombGo.transform.position.z);
+			bombGo.transform.parent = par;
+			bombGo.layer = 25;
+			bombGo.name = bombGo.name + id;
 			id++;
 		}
 	}

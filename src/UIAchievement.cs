@@ -20,8 +20,8 @@ public class UIAchievement : MonoBehaviour
             if (achievementMenus[i] == null) continue;
             // An achievement counts as earned once its key exists, whatever value it holds; a
             // missing key picks the "-h" variant of the menu art.
-            string isNew = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Achievement" + (i + 1)) ? "" : "-h";
-            Command.UpdateMenusByXml(achievementMenus[i], "biaodan-wenzi-achievwment" + isNew);
+            string lockedSuffix = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Achievement" + (i + 1)) ? "" : "-h";
+            Command.UpdateMenusByXml(achievementMenus[i], "biaodan-wenzi-achievwment" + lockedSuffix);
         }
     }
 
@@ -31,21 +31,21 @@ public class UIAchievement : MonoBehaviour
     /// </summary>
     public static void CheckedAndUnlockAchievement(int achievementIndex)
     {
-        bool flag = false;
+        bool unlocked = false;
         int amtStar = 0;
         switch (achievementIndex)
         {
             case 1:
                 if (PlayerPrefs.GetInt(DataDictionary.gameKey + "_LevelIndex") >= 11)
                 {
-                    flag = true;
+                    unlocked = true;
                     // Maps 8 through 11 must all have a nonzero score.
                     for (int i = 8; i <= 11; i++)
                     {
                         amtStar = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Map" + i + "Score") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Map" + i + "Score") : 0;
                         if (amtStar == 0)
                         {
-                            flag = false;
+                            unlocked = false;
                             break;
                         }
                     }
@@ -54,13 +54,13 @@ public class UIAchievement : MonoBehaviour
             case 2:
                 if (PlayerPrefs.GetInt(DataDictionary.gameKey + "_LevelIndex") >= 14)
                 {
-                    flag = true;
+                    unlocked = true;
                     for (int i = 8; i <= 15; i++)
                     {
                         amtStar = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Map" + i + "Score") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Map" + i + "Score") : 0;
                         if (amtStar == 0)
                         {
-                            flag = false;
+                            unlocked = false;
                             break;
                         }
                     }
@@ -73,7 +73,7 @@ public class UIAchievement : MonoBehaviour
                     amtStar = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Map" + i + "Score") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Map" + i + "Score") : 0;
                     if (amtStar == 1)
                     {
-                        flag = true;
+                        unlocked = true;
                         break;
                     }
                 }
@@ -81,7 +81,7 @@ public class UIAchievement : MonoBehaviour
             case 4:
                 if (PlayerPrefs.GetInt(DataDictionary.gameKey + "_LevelIndex") >= 14)
                 {
-                    flag = true;
+                    unlocked = true;
                     // Upper bound is exclusive here, so map 15 is not checked; each of maps 8 to
                     // 14 needs score 1 or 2.
                     for (int i = 8; i < 15; i++)
@@ -89,7 +89,7 @@ public class UIAchievement : MonoBehaviour
                         amtStar = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Map" + i + "Score") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Map" + i + "Score") : 0;
                         if (amtStar > 2 || amtStar == 0)
                         {
-                            flag = false;
+                            unlocked = false;
                             break;
                         } 
                     }
@@ -98,13 +98,13 @@ public class UIAchievement : MonoBehaviour
             case 5:
                 if (PlayerPrefs.GetInt(DataDictionary.gameKey + "_LevelIndex") >= 14)
                 {
-                    flag = true;
+                    unlocked = true;
                     for (int i = 8; i <= 14; i++)
                     {
                         amtStar = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Map" + i + "Score") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Map" + i + "Score") : 0;
                         if (amtStar != 1)
                         {
-                            flag = false;
+                            unlocked = false;
                             break;
                         } 
                     }
@@ -112,10 +112,10 @@ public class UIAchievement : MonoBehaviour
                 break;
             // Unknown indexes unlock unconditionally.
             default:
-                flag = true;
+                unlocked = true;
                 break;
         }
-        if (flag)
+        if (unlocked)
         {
             PlayerPrefs.SetInt(DataDictionary.gameKey + "_Achievement" + achievementIndex, achievementIndex);
         }

@@ -67,13 +67,13 @@ public class UIHelp : MonoBehaviour {
 	private void ShowHelp(int nowIndex)
 	{
 		// In the Help scene, passing the last page returns to the main menu.
-		if (Application.loadedLevelName == "Help" && nowIndex > 4)
+		if (Application.loadedLevelName == "Help" && nowIndex > maxCount)
 		{
 			print(".............................................................................========================================");
             Application.LoadLevelAsync("MainMenu");
 		}
 		// Any page past 4 is mapped to -1, meaning close help.
-		nowIndex = (nowIndex > 4) ? -1 : nowIndex;
+		nowIndex = (nowIndex > maxCount) ? -1 : nowIndex;
 		if (nowIndex != -1)
 		{
 			MainMenu.isRun = false;

@@ -48,7 +48,7 @@ public class UILevel : MonoBehaviour
         // With no saved progress, play starts at map 8.
         int index = PlayerPrefs.HasKey(DataDictionary.gameKey + "_LevelIndex") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_LevelIndex") : 8;
         GameControl.mapIndex = index;
-        int flag = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Level" + (index - 1) + "Result") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Level" + (index - 1) + "Result") : 0;
+        int prevResult = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Level" + (index - 1) + "Result") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Level" + (index - 1) + "Result") : 0;
         if (index >= levelParams[0] && index < levelParams[1])
         {
             lockIndex = index + 1;
@@ -61,7 +61,7 @@ public class UILevel : MonoBehaviour
                 UnLockLevel(i, true);//已经解锁
                 LoadLevelScore(i);
             }
-            else if (flag == 1 && (i - index) == 1)
+            else if (prevResult == 1 && (i - index) == 1)
             {
                 UnLockLevel(i, false);//解锁但未胜利                
                 LoadLevelScore(i);
@@ -71,13 +71,13 @@ public class UILevel : MonoBehaviour
 
     private void LoadLevelScore(int index)
     {
-        int Score = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Map" + index + "Score") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Map" + index + "Score") : 0;
-        if (Score != 0)
+        int score = PlayerPrefs.HasKey(DataDictionary.gameKey + "_Map" + index + "Score") ? PlayerPrefs.GetInt(DataDictionary.gameKey + "_Map" + index + "Score") : 0;
+        if (score != 0)
         {
             string xmlKey = string.Empty;
             // Ranks 1 to 4 map to gold, silver, bronze and grey frames; other values leave xmlKey
             // empty.
-            switch (Score)
+            switch (score)
             {
                 case 1:
                     xmlKey = "mapkuang-jingxin";
