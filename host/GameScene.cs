@@ -65,7 +65,7 @@ public static partial class Scenes
     /// <summary>Widgets live far below the battlefield, where no ray or range trigger of the battle meets them.</summary>
     static readonly Vector3 GuiPlace = new Vector3(0, -500, 0);
 
-    static int frameCount;
+    static int atlasFrameCount;
 
     /// <summary>
     /// An atlas frame the scripts look up by name (what the scene's UIList atlases supply): a distinct uv and the
@@ -74,9 +74,9 @@ public static partial class Scenes
     static void Frame(string name, int w, int h)
     {
         if (UIList.uiList.ContainsKey(name)) return;
-        frameCount++;
+        atlasFrameCount++;
         UIProperty p = new UIProperty();
-        p.uv = new Rect((frameCount % 64) / 64f, (frameCount / 64) / 64f, 1 / 64f, 1 / 64f);
+        p.uv = new Rect((atlasFrameCount % 64) / 64f, (atlasFrameCount / 64) / 64f, 1 / 64f, 1 / 64f);
         p.width = w;
         p.height = h;
         UIList.uiList[name] = p;
@@ -119,8 +119,7 @@ public static partial class Scenes
         for (int i = 1; i <= 3; i++) Add<Camera>(Obj("GUICameraL" + i));
         UILoading loading = Loading(init);
 
-        GameObject grObj = Obj("GameRef");
-        GameRef gr = Add<GameRef>(grObj);
+        GameRef gr = Add<GameRef>(Obj("GameRef"));
         gr.mainCam = cam;
         gr.t_mainCam = cam.transform;
 
@@ -431,8 +430,7 @@ public static partial class Scenes
 
     static UIGame BuildHud(GameRef gr, UILoading loading)
     {
-        GameObject uiObj = Obj("UIGame");
-        UIGame ui = Add<UIGame>(uiObj);
+        UIGame ui = Add<UIGame>(Obj("UIGame"));
         ui.gr = gr;
         ui.uiLoading = loading;
         ui.moneyMgr = QuadMgr("MoneyMgr");
@@ -502,8 +500,7 @@ public static partial class Scenes
         TouchBuild remove = BuildButton("Remove", 790, 440, 70, 70, TouchBuild.BtnType.Remove, -1, bottom, gr);
         gr.s_removeObj = Names(remove.GetComponent<GUIQuadObj>(), "game-remove", "game-remove-on");
 
-        TouchBuild bg = BuildButton("HeroBtn_Bg", 427, 240, 854, 480, TouchBuild.BtnType.Bg, 0, bottom, gr, 100);
-        gr.oneTB = bg;
+        gr.oneTB = BuildButton("HeroBtn_Bg", 427, 240, 854, 480, TouchBuild.BtnType.Bg, 0, bottom, gr, 100);
 
         ui.inactiveWhenGameover = new GameObject[] { bottom, null, top };
         return ui;

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -143,11 +141,11 @@ public static partial class Scenes
         ui.userNameMM = Button("Button-NameOK", 347, 300, 120, 50, "UpdateUser", entry, 2).mm;
         Button("Button-NameCancel[-UserName]", 507, 300, 120, 50, "", entry, 2);
 
-        GameObject del2 = Menu("Delete");
-        Quad("DeleteBg", 427, 240, 420, 220, del2, 3);
-        ui.exitText = Names(Quad("DeleteText", 427, 210, 300, 50, del2, 2, false), "delete-text");
-        ui.exitOKMM = Button("Button-DeleteOK", 347, 300, 120, 50, "DeleteGameKey", del2, 2).mm;
-        Button("Button-DeleteCancel[-Delete]", 507, 300, 120, 50, "", del2, 2);
+        GameObject deleteMenu = Menu("Delete");
+        Quad("DeleteBg", 427, 240, 420, 220, deleteMenu, 3);
+        ui.exitText = Names(Quad("DeleteText", 427, 210, 300, 50, deleteMenu, 2, false), "delete-text");
+        ui.exitOKMM = Button("Button-DeleteOK", 347, 300, 120, 50, "DeleteGameKey", deleteMenu, 2).mm;
+        Button("Button-DeleteCancel[-Delete]", 507, 300, 120, 50, "", deleteMenu, 2);
     }
 
     /// <summary>

@@ -50,15 +50,15 @@ public class BattleTests
 		int n = xz.Length / 2;
 		Until(r, () => Gr.monstersAI.Count(m => m != null && m.isGo) >= n);
 		Gr.monsterCtr.DisposeMonsters();
-		MonsterAI[] go = Gr.monstersAI.Where(m => m != null && m.isGo).ToArray();
-		foreach (MonsterAI m in go) m.thisTransform.position = new Vector3(-20, 0, 0);
+		MonsterAI[] released = Gr.monstersAI.Where(m => m != null && m.isGo).ToArray();
+		foreach (MonsterAI m in released) m.thisTransform.position = new Vector3(-20, 0, 0);
 		for (int i = 0; i < n; i++)
 		{
-			go[i].mp.hp = 10000;
-			go[i].af.moveMagnitude = 10 - i;
-			go[i].thisTransform.position = new Vector3(at.x + xz[2 * i], 0, at.z + xz[2 * i + 1]);
+			released[i].mp.hp = 10000;
+			released[i].af.moveMagnitude = 10 - i;
+			released[i].thisTransform.position = new Vector3(at.x + xz[2 * i], 0, at.z + xz[2 * i + 1]);
 		}
-		return go.Take(n).ToArray();
+		return released.Take(n).ToArray();
 	}
 
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // The menu layer (MainMenu, Command, ScenesInit, DataDictionary, ...) through the host's menu scenes: one test per
-// menu job of issue 4, then the layer's own rules.
+// menu feature, then the layer's own rules.
 public class MenuTests
 {
 	// A fresh start of the app (prefs in memory, set from key/value pairs first), at Logo->MainMenu or at scene.
@@ -40,10 +40,10 @@ public class MenuTests
 		return r.Lines.Any(l => l.Contains(text));
 	}
 
-	// ---- the jobs ----------------------------------------------------------------------------------------
+	// ---- the menu features -------------------------------------------------------------------------------
 
 	[Fact]
-	public void Job1_PlayersAreCreatedRenamedSwitchedAndDeleted()
+	public void PlayersAreCreatedRenamedSwitchedAndDeleted()
 	{
 		Runner r = Run(null);
 		Assert.Equal(200, PlayerPrefs.GetInt("Player1_EP"));
@@ -74,7 +74,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job2_LanguageToggleReloadsTheMenuAndSlidersStoreVolumes()
+	public void LanguageToggleReloadsTheMenuAndSlidersStoreVolumes()
 	{
 		Runner r = Run(null);
 		Assert.Equal("zh-Hans", Multilingual.Language);
@@ -97,7 +97,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job3_ContinueNeedsASaveAndResumesItOnceNewGameGoesToLevels()
+	public void ContinueNeedsASaveAndResumesItOnceNewGameGoesToLevels()
 	{
 		Runner r = Run(null);
 		Assert.False(W("Button-Continue").Enabled);
@@ -118,7 +118,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job4_QuitDialogOnEscapePausesTheGameCancelGivesInputBackQuitEnds()
+	public void QuitDialogOnEscapePausesTheGameCancelGivesInputBackQuitEnds()
 	{
 		Runner r = Run(null);
 		Do(r, "key Escape");
@@ -141,7 +141,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job5_LevelSelectPicksMapAndModeUnlocksWithMedalsAndShowsScores()
+	public void LevelSelectPicksMapAndModeUnlocksWithMedalsAndShowsScores()
 	{
 		UIList.uiList["mapkuang-jingxin"] = new UIProperty { width = 31, height = 11 };
 		try
@@ -175,7 +175,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job6_HeroSelectReadiesFiveAtMostUnlocksWithMedalsAndStarts()
+	public void HeroSelectReadiesFiveAtMostUnlocksWithMedalsAndStarts()
 	{
 		Runner r = Run("MainMenu_Ready", "Player1_Medal", 4);
 		Do(r, "click Lock-Hero6", "click Button-PayOK", "wait 0.2");
@@ -192,7 +192,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job7_StoreSellsForEPRefusesWhenShortAndBillingChangesNothing()
+	public void StoreSellsForEPRefusesWhenShortAndBillingChangesNothing()
 	{
 		Runner r = Run("MainMenu_Store", "Player1_EP", 650, "Player1_Prop1", 3);
 		Do(r, "click Button-BuyProp4");
@@ -215,7 +215,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job8_VipCheckAnsweredUnpaidKeepsTheNonMemberLayoutAndAMemberSeesTheGiftCountdown()
+	public void VipCheckAnsweredUnpaidKeepsTheNonMemberLayoutAndAMemberSeesTheGiftCountdown()
 	{
 		Runner r = Run(null, "Player1_isVIP", 1);
 		Do(r, "wait 0.3");
@@ -239,7 +239,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job9_AchievementsShowEarnedSlotsAndTheFieldGuideWraps()
+	public void AchievementsShowEarnedSlotsAndTheFieldGuideWraps()
 	{
 		UIList.uiList["biaodan-wenzi-achievwment"] = new UIProperty { width = 40 };
 		UIList.uiList["biaodan-wenzi-achievwment-h"] = new UIProperty { width = 20 };
@@ -267,7 +267,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job10_HelpPagesLoadingAndGameOverReturnToTheMainMenu()
+	public void HelpPagesLoadingAndGameOverReturnToTheMainMenu()
 	{
 		Runner r = Run(null);
 		Do(r, "click Button-Help", "wait 1.1");
